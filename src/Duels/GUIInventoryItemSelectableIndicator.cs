@@ -1,0 +1,11 @@
+namespace Vellatix.Duels
+{
+    using UnityEngine;
+
+    /// <summary>
+    /// Empty marker component; only its presence on an object carries meaning.
+    /// </summary>
+    public class GUIInventoryItemSelectableIndicator : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+using Vellatix.Json;
+
+namespace Vellatix.Duels
+{
+    public class GameServerHostInfo : DBItem
+    {
+        [SerializeField] string _host;
+        [SerializeField] int _port = 80;
+        [SerializeField] int _managementPort = 8008;
+        
+        /// <summary>
+        /// Port 80 is left out of the URL and a "/" is appended instead; e.g. host "h", port 8080
+        /// gives "h:8080".
+        /// </summary>
+        public string host { get { return _host + (_port != 80 ? ":" + _port : "/"); } }
+        public string managementHost { get { return _host + ":" + _managementPort; } }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Vellatix
+{
+	public class GUILayerInfo : DBItem, IGUIFormLayerInfo
+	{
+	}
+}
