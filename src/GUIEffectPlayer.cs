@@ -208,7 +208,7 @@ namespace Vellatix
 			float repeated = Mathf.Repeat(time, doubleLength);
 			// Folds the 0..2L range into a triangle wave. Example: with length 1 and time 1.5,
 			// repeated is 1.5 and the result is 1 - |1 - 1.5| = 0.5.
-			return 1f - Mathf.Abs(1f - repeated / doubleLength * 2f);
+			return length * (1f - Mathf.Abs(1f - repeated / length));
 		}
 
 		public static float GetDeltaTime(GUIEffectPlayer.UpdateMode mode, bool unscaled)

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Vellatix;
-using Vellatix.Animation;
 
 namespace Vellatix {
 /// <summary>

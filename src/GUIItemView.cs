@@ -14,6 +14,7 @@ namespace Vellatix {
 		/// </summary>
 		public override bool sourceEnabled => showed && item != null;
 		public event Action itemChanged;
+		public override void OnParams(object[] args) { item = args[0]; }
 
 		public T GetItem<T>() {
 			// Throws when the item is not a T.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Vellatix;
-using Vellatix.Animation;
 
 namespace Vellatix {
 /// <summary>

@@ -39,7 +39,6 @@ namespace Vellatix
                 }
             }
 
-            OnFormCreated(form.transform);
             return true;
         }
 

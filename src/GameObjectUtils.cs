@@ -18,5 +18,18 @@ namespace Vellatix {
 			var component = gameObject.GetComponent<T>();
 			return component != null || !add ? component : gameObject.AddComponent<T>();
 		}
+
+		/// <summary>
+		/// Sets the layer of every object below, inactive ones too, and of the object itself when
+		/// includeSelf.
+		/// </summary>
+		public static void SetChildrenLayer(this GameObject gameObject, int layer, bool includeSelf) {
+			if (includeSelf) {
+				gameObject.layer = layer;
+			}
+			foreach (var child in gameObject.transform.GetChildren()) {
+				child.gameObject.SetChildrenLayer(layer, true);
+			}
+		}
 	}
 }

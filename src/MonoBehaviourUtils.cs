@@ -43,5 +43,16 @@ namespace Vellatix {
 			}
 			onFinish.SafeInvoke();
 		}
+
+		/// <summary>
+		/// Starts routine(arg) by its method name, so StopCoroutine with the same routine stops it.
+		/// </summary>
+		public static Coroutine StartCoroutine<T>(this MonoBehaviour owner, Func<T, IEnumerator> routine, T arg) {
+			return owner.StartCoroutine(routine.Method.Name, arg);
+		}
+
+		public static void StopCoroutine<T>(this MonoBehaviour owner, Func<T, IEnumerator> routine) {
+			owner.StopCoroutine(routine.Method.Name);
+		}
 	}
 }

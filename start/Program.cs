@@ -79,28 +79,43 @@ public static class Program {
 		return true;
 	}
 
-	/// <summary>What the player sees: the scene tree, active objects only, with their components.</summary>
+	/// <summary>What the player sees: each layer's open forms, top first, with the values their shown views expose to binding.</summary>
 	public static string Screen() {
 		var text = new StringBuilder();
-		foreach (var root in EngineHost.roots) {
-			PrintTree(root.transform, 0, text);
+		foreach (var layer in EngineHost.roots.SelectMany(r => r.GetComponentsInChildren<GUIBaseLayer>())) {
+			text.AppendLine(layer.name + ":");
+			var forms = layer.GetComponentsInChildren<GUIForm>().Where(f => f.formInfo != null && f.transform.parent == layer.transform && (f.showed || f.showing));
+			foreach (var form in forms.OrderByDescending(f => f.transform.GetSiblingIndex())) {
+				text.AppendLine("  " + form.formInfo.name);
+				foreach (var view in form.GetComponentsInChildren<GUIView>().Where(v => v.showed)) {
+					var values = view.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+						.Where(p => p.CanRead && p.GetIndexParameters().Length == 0 && p.Name != "sourceEnabled" && p.DeclaringType.Assembly == typeof(GUIView).Assembly
+							&& p.DeclaringType != typeof(GUIView) && p.DeclaringType != typeof(GUIGroupViews) && p.DeclaringType != typeof(GUIBehaviour)
+							&& p.DeclaringType != typeof(Vellatix.Binding.DataSource))
+						.Select(p => p.Name + "=" + Print(Value(p, view)));
+					text.AppendLine("    " + view.GetType().Name + " " + string.Join(", ", values));
+				}
+			}
 		}
 		return text.ToString();
 	}
 
-	private static void PrintTree(Transform t, int depth, StringBuilder text) {
-		if (!t.gameObject.activeSelf) {
-			return;
+	private static object Value(PropertyInfo property, object target) {
+		try {
+			return property.GetValue(target);
+		} catch (TargetInvocationException e) {
+			return "(" + e.InnerException.GetType().Name + ")";
 		}
-		var components = t.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name);
-		text.Append(' ', depth * 2).Append(t.name);
-		if (components.Any()) {
-			text.Append(" [").Append(string.Join(", ", components)).Append(']');
+	}
+
+	private static string Print(object value) {
+		if (value is IDBItem) {
+			return ((IDBItem)value).name;
 		}
-		text.AppendLine();
-		foreach (Transform child in t) {
-			PrintTree(child, depth + 1, text);
+		if (value is System.Collections.IEnumerable && !(value is string)) {
+			return "[" + string.Join(", ", ((System.Collections.IEnumerable)value).Cast<object>().Select(Print)) + "]";
 		}
+		return value == null || (value is UnityEngine.Object && (UnityEngine.Object)value == null) ? "null" : value.ToString();
 	}
 
 	/// <summary>The n-th active component whose type has this name: "Name" or "Name#n".</summary>

@@ -33,12 +33,12 @@ namespace UnityEngine {
             if (json.TryGetProperty("type", out var typeName)) {
                 var type = FindType(typeName.GetString());
                 if (type == null) return null;
-                var so = (ScriptableObject)Activator.CreateInstance(type, true);
-                so.name = name;
-                register(so);
-                SetFields(so, json, null);
-                Awaken(so);
-                return so;
+                var asset = (Object)Activator.CreateInstance(type, true);
+                asset.name = name;
+                register(asset);
+                SetFields(asset, json, null);
+                if (asset is ScriptableObject so) Awaken(so);
+                return asset;
             }
             var parts = new List<(Component, JsonElement)>();
             var root = Build(json, name, parts);

@@ -106,6 +106,20 @@ namespace UnityEngine {
             get { return localPosition; }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-        public Rect rect => new Rect(-Vector2.Scale(pivot, sizeDelta), sizeDelta);
+        /// <summary>sizeDelta plus the anchored part of the parent rect; no other layout.</summary>
+        public Rect rect {
+            get {
+                var size = sizeDelta + (parent is RectTransform p ? Vector2.Scale(p.rect.size, anchorMax - anchorMin) : Vector2.zero);
+                return new Rect(-Vector2.Scale(pivot, size), size);
+            }
+        }
+        public Vector2 offsetMin {
+            get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
+            set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
+        }
+        public Vector2 offsetMax {
+            get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
+            set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
+        }
     }
 }

@@ -20,7 +20,7 @@ namespace Duels.Tests {
 			AppModules.OnAllModulesLoaded -= onLoaded;
 
 			Assert.True(loaded);
-			Assert.Equal(new[] { "App", "Store", "Analytics" }, root.transform.GetChildren().Select(t => t.name));
+			Assert.Equal(new[] { "App", "Store", "Analytics", "GUI" }, root.transform.GetChildren().Select(t => t.name));
 			// The Store module comes from its Android implementation's prefab.
 			Assert.Equal("StoreAndroid", root.transform.Find("Store").GetDBItem<IDBItem>().name);
 			Assert.Equal("App", AppModules.GetInstance<DBResource>().GetDBItem<IDBItem>().name);
@@ -39,7 +39,7 @@ namespace Duels.Tests {
 			var store = DB.GetItem<AppModuleInfo>("Store");
 			var guid = DB.GetItemGuid(store);
 			Assert.Same(store, DB.GetItemByGuid(guid));
-			Assert.Equal(new[] { "Analytics", "App", "Store" }, DB.GetItems<AppModuleInfo>().Select(i => ((IDBItem)i).name));
+			Assert.Equal(new[] { "Analytics", "App", "GUI", "Store" }, DB.GetItems<AppModuleInfo>().Select(i => ((IDBItem)i).name));
 			Assert.IsType<AppPlatformInfo>(DB.GetItem<AppPlatformInfo>());
 			Assert.Same(store, DBItemReference.Create(store).Get<AppModuleInfo>());
 			Assert.Equal("Store", DBUtils.Load<GameObject>(store, "Prefab").name);
