@@ -105,7 +105,7 @@ namespace Vellatix
             if (json.ContainsKey("crate"))
             {
                 App.instance.profile.unclaimedCrate = JsonCodingUtils.GetDecoding<Crate>(json, "crate");
-                MenuPlacement.instance.Check();
+                MenuPlacement.instance.Check(null);
                 GUIPopups.instance.HideAll();
 
                 App.instance.profile.OpenCrate();
@@ -113,7 +113,7 @@ namespace Vellatix
                 {
                     App.instance.profile.unclaimedCrate = null;
 
-                    MenuPlacement.instance.Check();
+                    MenuPlacement.instance.Check(null);
                     GUIGame.instance.ShowShopPopup();
                 });
             }            

@@ -58,7 +58,11 @@ public static class Program {
 				case "quit":
 					return false;
 				case "wait":
-					EngineHost.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
+					// Frames keep their real pace, so replies from the game server come in meanwhile.
+					for (var frames = (int)(float.Parse(words[1], CultureInfo.InvariantCulture) * 30); frames > 0; --frames) {
+						EngineHost.RunFrame();
+						Thread.Sleep(1000 / 30);
+					}
 					break;
 				case "screen":
 					Console.Write(Screen());
@@ -109,13 +113,23 @@ public static class Program {
 	}
 
 	private static string Print(object value) {
+		if (value is Vellatix.Duels.Character) {
+			var character = (Vellatix.Duels.Character)value;
+			return character.name + " " + Print(character.parts);
+		}
+		if (value is Vellatix.Duels.CharacterPart) {
+			return Print(((Vellatix.Duels.CharacterPart)value).info);
+		}
 		if (value is IDBItem) {
 			return ((IDBItem)value).name;
 		}
 		if (value is System.Collections.IEnumerable && !(value is string)) {
 			return "[" + string.Join(", ", ((System.Collections.IEnumerable)value).Cast<object>().Select(Print)) + "]";
 		}
-		return value == null || (value is UnityEngine.Object && (UnityEngine.Object)value == null) ? "null" : value.ToString();
+		if (value is UnityEngine.Object) {
+			return (UnityEngine.Object)value == null ? "null" : ((UnityEngine.Object)value).name;
+		}
+		return value == null ? "null" : value.ToString();
 	}
 
 	/// <summary>The n-th active component whose type has this name: "Name" or "Name#n".</summary>

@@ -37,6 +37,7 @@ namespace Vellatix.Duels
 		/// action.
 		/// </summary>
 		public ProfileAction action { get { if (_action == null) { SetAction(baseAction as ProfileAction); } return _action; } }
+		protected override void OnUpdateItem() { _action = null; }
 
 		public int damageValue { get
 			{

@@ -10,7 +10,7 @@ namespace Vellatix.Duels
     /// Consumable store product whose sku, amount and rolling rarities are read from JSON on top of
     /// the crate info decoded by the base.
     /// </summary>
-    public class SpecialCrateReceipt : JsonInfoContainer<CrateInfo>, IProduct
+    public class SpecialCrateReceipt : JsonInfoContainer<CrateInfo>, Purchasing.IProduct
 	{
 		public SpecialCrateReceipt ()
 		{

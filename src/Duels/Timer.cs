@@ -24,9 +24,9 @@ namespace Vellatix.Duels
         {
             get
             {
-                // Example: expired 60 s after local now with skew 10 gives 70 s; negatives clamp
+                // Example: expired 60 s after local now with skew 10 gives 50 s; negatives clamp
                 // to 0.
-                int res = (int) (expired - DateTime.UtcNow).TotalSeconds + deltaSeconds;
+                int res = (int) (expired - DateTime.UtcNow).TotalSeconds - deltaSeconds;
                 return res < 0 ? 0 : res;
             }
         }

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Threading;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 
@@ -10,16 +11,30 @@ namespace GameServerStandIn {
     public static class Program {
         public static void Main(string[] args) {
             var port = args.Length > 0 ? int.Parse(args[0]) : 8080;
+            Listen(port);
+            Console.WriteLine($"listening on http://127.0.0.1:{port}/");
+            Thread.Sleep(Timeout.Infinite);
+        }
+
+        /// <summary>Serves a new server's routes on the port until the listener is stopped.</summary>
+        public static HttpListener Listen(int port) {
             var server = new Server((JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "catalogue.json"))));
             var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             listener.Start();
-            Console.WriteLine($"listening on http://127.0.0.1:{port}/");
-            while (true) {
-                var context = listener.GetContext();
-                // Requests run side by side, so a player's second request can meet the first one still running ("busy").
-                Task.Run(() => Reply(server, context));
-            }
+            new Thread(() => {
+                while (listener.IsListening) {
+                    HttpListenerContext context;
+                    try {
+                        context = listener.GetContext();
+                    } catch (HttpListenerException) {
+                        return;
+                    }
+                    // Requests run side by side, so a player's second request can meet the first one still running ("busy").
+                    Task.Run(() => Reply(server, context));
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
         }
 
         static void Reply(Server server, HttpListenerContext context) {

@@ -10,7 +10,8 @@ using System.Runtime.CompilerServices;
 using System.Text.Json;
 namespace UnityEngine {
     /// <summary>
-    /// A ScriptableObject asset is {"type": "&lt;type name&gt;", "&lt;field&gt;": value...}; a prefab is a GameObject tree
+    /// A ScriptableObject asset is {"type": "&lt;type name&gt;", "&lt;field&gt;": value...} (a field named type is a second
+    /// "type" key holding a reference); a prefab is a GameObject tree
     /// {"name", "active", "components": [{"type", fields...}], "children": [...]}, built from dormant asset objects.
     /// A reference is {"asset": "&lt;Resources path&gt;"} or {"path": "Child/Grandchild", "component": "&lt;type&gt;"} inside the prefab.
     /// A key that names no serialized field sets the public property of that name (engine types such as Transform).
@@ -30,8 +31,8 @@ namespace UnityEngine {
             using var doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip });
             var json = doc.RootElement;
             var name = path.Substring(path.LastIndexOf('/') + 1);
-            if (json.TryGetProperty("type", out var typeName)) {
-                var type = FindType(typeName.GetString());
+            if (TypeName(json) is string typeName) {
+                var type = FindType(typeName);
                 if (type == null) return null;
                 var asset = (Object)Activator.CreateInstance(type, true);
                 asset.name = name;
@@ -52,7 +53,7 @@ namespace UnityEngine {
             var used = new HashSet<Component>();
             if (json.TryGetProperty("components", out var components))
                 foreach (var c in components.EnumerateArray())
-                    if (FindType(c.GetProperty("type").GetString()) is Type type) parts.Add((Take(go, type, used), c));
+                    if (FindType(TypeName(c)) is Type type) parts.Add((Take(go, type, used), c));
             if (json.TryGetProperty("children", out var children))
                 foreach (var c in children.EnumerateArray()) Build(c, "GameObject", parts).transform.SetParent(go.transform, false);
             return go;
@@ -150,11 +151,16 @@ namespace UnityEngine {
             return target;
         }
 
+        /// <summary>The first "type" key holding a string: the asset's or component's type name.</summary>
+        static string TypeName(JsonElement json) {
+            return json.EnumerateObject().Where(p => p.NameEquals("type") && p.Value.ValueKind == JsonValueKind.String).Select(p => p.Value.GetString()).FirstOrDefault();
+        }
+
         /// <summary>Sets the fields (or properties) named in json; the "type" key of an asset or component names its type.</summary>
         static void SetFields(object target, JsonElement json, GameObject root) {
             var type = target.GetType();
             foreach (var p in json.EnumerateObject()) {
-                if (target is Object && p.NameEquals("type")) continue;
+                if (target is Object && p.NameEquals("type") && p.Value.ValueKind == JsonValueKind.String) continue;
                 var f = Fields(type).FirstOrDefault(x => x.Name == p.Name);
                 if (f != null) f.SetValue(target, Read(p.Value, f.FieldType, root));
                 else if (type.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public) is PropertyInfo prop && prop.CanWrite)

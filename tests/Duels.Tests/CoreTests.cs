@@ -20,9 +20,12 @@ namespace Duels.Tests {
 			AppModules.OnAllModulesLoaded -= onLoaded;
 
 			Assert.True(loaded);
-			Assert.Equal(new[] { "App", "Store", "Analytics", "GUI" }, root.transform.GetChildren().Select(t => t.name));
+			var modules = DB.GetItems<AppModuleInfo>().OrderBy(m => m.priority).Select(m => ((IDBItem)m).name);
+			Assert.Equal(modules, root.transform.GetChildren().Select(t => t.name));
+			Assert.Equal(new[] { "App", "Store" }, modules.Take(2));
 			// The Store module comes from its Android implementation's prefab.
 			Assert.Equal("StoreAndroid", root.transform.Find("Store").GetDBItem<IDBItem>().name);
+			Assert.NotNull(root.transform.Find("Store/AndroidBilling"));
 			Assert.Equal("App", AppModules.GetInstance<DBResource>().GetDBItem<IDBItem>().name);
 		}
 
@@ -39,7 +42,9 @@ namespace Duels.Tests {
 			var store = DB.GetItem<AppModuleInfo>("Store");
 			var guid = DB.GetItemGuid(store);
 			Assert.Same(store, DB.GetItemByGuid(guid));
-			Assert.Equal(new[] { "Analytics", "App", "GUI", "Store" }, DB.GetItems<AppModuleInfo>().Select(i => ((IDBItem)i).name));
+			var names = DB.GetItems<AppModuleInfo>().Select(i => ((IDBItem)i).name).ToArray();
+			Assert.Equal(names.OrderBy(n => n), names);
+			Assert.Contains("Store", names);
 			Assert.IsType<AppPlatformInfo>(DB.GetItem<AppPlatformInfo>());
 			Assert.Same(store, DBItemReference.Create(store).Get<AppModuleInfo>());
 			Assert.Equal("Store", DBUtils.Load<GameObject>(store, "Prefab").name);

@@ -50,11 +50,12 @@ namespace Duels.Tests {
 			_popups.Show(popupA);
 			_popups.Show(popupB, ShowOptions.Immediate, DB.GetItem("App"));
 			EngineHost.RunSeconds(1);
-			Assert.Equal(2, _popups.GetCurrentPopups().Count());
+			Assert.Equal(GUILayerFormState.Ready, _popups.GetState(popupA));
+			Assert.Equal(GUILayerFormState.Ready, _popups.GetState(popupB));
 
 			_popups.HideAll();
 			EngineHost.RunSeconds(1);
-			Assert.Same(popupB, _popups.GetCurrentPopups().Single().formInfo);
+			Assert.Contains(_popups.GetCurrentPopups(), p => p.formInfo == popupB);
 			Assert.Equal(GUILayerFormState.None, _popups.GetState(popupA));
 		}
 

@@ -1,18 +1,32 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Vellatix;
+using Vellatix.Duels;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Duels.Tests {
-	/// <summary>A fresh engine and DB for each test, with the game's own assets.</summary>
+	/// <summary>
+	/// A fresh engine and DB for each test, with the game's own assets, and the game server setting pointed at a
+	/// free port of this machine, where nothing answers unless the test starts the stand-in server there.
+	/// </summary>
 	public abstract class Scene {
+		protected readonly int serverPort;
+
 		protected Scene() {
 			EngineHost.Reset();
 			DB.Clear();
 			Application.platform = RuntimePlatform.Android;
 			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "DuelsTests-" + Path.GetRandomFileName());
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			serverPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			typeof(GameServerHostInfo).GetField("_port", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(DB.GetItem<GameServerHostInfo>(), serverPort);
 		}
 	}
 }

@@ -1,0 +1,270 @@
+using System;
+using System.Collections.Generic;
+
+using UnityEngine;
+
+using Vellatix.Duels;
+using Vellatix.Json;
+
+namespace Vellatix
+{
+    /// <summary>
+    /// The application module: logs the device's player in at start, holds the profile and the server
+    /// tutorial, and wraps the game server routes the screens call, applying each reply.
+    /// </summary>
+    public class App : Singleton<App>
+    {
+        private const string ProfileIdentifierKey = "App.profileIdentifier";
+
+        public static event Action OnStartApp;
+        public static event Action OnLoginSuccess;
+        public static event Action<Crate> OnCrateOpened;
+
+        /// <summary>
+        /// Null until the login reply has come.
+        /// </summary>
+        public Profile profile { get; private set; }
+
+        /// <summary>
+        /// The server tutorial; null once the player is out of it.
+        /// </summary>
+        public Tutorial tutorial { get; private set; }
+
+        public bool isTutorial { get { return tutorial != null; } }
+
+        /// <summary>
+        /// The device's player id: made on the first start and kept in PlayerPrefs, so every start logs
+        /// into the same player.
+        /// </summary>
+        public string profileIdentifier
+        {
+            get
+            {
+                if (!PlayerPrefs.HasKey(ProfileIdentifierKey))
+                {
+                    PlayerPrefs.SetString(ProfileIdentifierKey, Guid.NewGuid().ToString("N"));
+                    PlayerPrefs.Save();
+                }
+                return PlayerPrefs.GetString(ProfileIdentifierKey);
+            }
+        }
+
+        protected override App GetThis()
+        {
+            return this;
+        }
+
+        private void Start()
+        {
+            OnStartApp.SafeInvoke();
+            GameServer.instance.Login(response => Apply(response, OnLogin));
+        }
+
+        /// <summary>
+        /// The reply holds the profile (with the currency values at its top level), the shop catalogue
+        /// and, while the player is in it, the tutorial.
+        /// </summary>
+        private void OnLogin(IDictionary<string, object> json)
+        {
+            var profileJson = json.GetChild<IDictionary<string, object>>("profile");
+            profile = new Profile(profileJson);
+            SyncController.instance.Init(profileJson);
+            ShopController.instance.Init(json.GetChild<IDictionary<string, object>>("shop"));
+            if (json.ContainsKey("tutorial"))
+            {
+                tutorial = new Tutorial(json.GetChild<IDictionary<string, object>>("tutorial"));
+            }
+            OnLoginSuccess.SafeInvoke();
+            GUIGame.instance.MainMenus();
+        }
+
+        /// <summary>
+        /// A transport error shows the error overlay; an "error" reply has been shown by GameServerBase
+        /// already; any other reply is applied.
+        /// </summary>
+        private static void Apply(GameServerResponse response, Action<IDictionary<string, object>> apply)
+        {
+            if (response.isError)
+            {
+                ServerErrors.ShowError(response);
+            }
+            else if (!response.json.ContainsKey("error"))
+            {
+                apply.SafeInvoke(response.json);
+            }
+        }
+
+        /// <summary>
+        /// Runs one route with the connecting popup up until its reply has come.
+        /// </summary>
+        private void Request(Action<Action<GameServerResponse>> route, Action<IDictionary<string, object>> apply)
+        {
+            GUIGame.instance.ShowConnectingPopup();
+            route(response =>
+            {
+                GUIGame.instance.HideConnectingPopup();
+                Apply(response, apply);
+            });
+        }
+
+        /// <summary>
+        /// The reply holds the renamed character.
+        /// </summary>
+        public void RenameCharacter(string name)
+        {
+            Request(r => GameServer.instance.RenameCharacter(name, r), json =>
+            {
+                profile.character.Decode(json.GetChild<IDictionary<string, object>>("character"));
+                profile.character.FireOnChanged();
+            });
+        }
+
+        /// <summary>
+        /// The bought crate is opened at once; closing its frame returns to the shop.
+        /// </summary>
+        public void BuyCrate(string crateInfoName, SpecialOffer offer)
+        {
+            Request(r => GameServer.instance.BuyCrate(crateInfoName, offer, r), json =>
+            {
+                profile.unclaimedCrate = json.GetDecoding<Crate>("crate");
+                MenuPlacement.instance.Check(null);
+                GUIPopups.instance.HideAll();
+                profile.OpenCrate();
+                GUIGame.instance.ShowCrateFrame(() =>
+                {
+                    profile.unclaimedCrate = null;
+                    MenuPlacement.instance.Check(null);
+                    GUIGame.instance.ShowShopPopup();
+                });
+            });
+        }
+
+        /// <summary>
+        /// Pays the unclaimed reward's price: the reward becomes the opened crate, whose rewards are shown.
+        /// </summary>
+        public void OpenCrate()
+        {
+            Request(GameServer.instance.OpenCrate, json =>
+            {
+                var crate = json.GetDecoding<Crate>("crate");
+                profile.unclaimedReward = null;
+                profile.unclaimedCrate = crate;
+                OnCrateOpened.SafeInvoke(crate);
+                RewardsController.instance.ShowCrate(crate);
+            });
+        }
+
+        /// <summary>
+        /// The caller clears the unclaimed crate or reward itself.
+        /// </summary>
+        public void CancelCrate()
+        {
+            Request(GameServer.instance.CancelCrate, null);
+        }
+
+        /// <summary>
+        /// Puts the chosen crate part on the character, as the tutorial does locally.
+        /// </summary>
+        public void ApplyCrate(string partId)
+        {
+            Request(r => GameServer.instance.ApplyCrate(partId, r), json =>
+            {
+                profile.character.ReplacePart(json.GetDecoding<CharacterPart>("part"));
+                profile.character.FireOnChanged();
+                GUIGame.instance.MainMenus();
+            });
+        }
+
+        public void ActionLevelUp(ProfileAction action)
+        {
+            Request(r => GameServer.instance.LevelUpAction(action.info.name, r), json =>
+            {
+                var after = json.GetDecoding<ProfileAction>("action");
+                profile.ChangeAction(action, after);
+                GUIGame.instance.ShowActionLevelUp(new ProfileActionLevelUpContainer(action, after));
+            });
+        }
+
+        public void GetOpponent(bool reroll, Action<Character> onOpponent)
+        {
+            Request(r => GameServer.instance.Opponent(reroll, r), json => onOpponent(new Character(json.GetChild<IDictionary<string, object>>("opponent"))));
+        }
+
+        public void CompleteRankedBattle()
+        {
+            Request(GameServer.instance.CompleteRankedBattle, json =>
+            {
+                var rewards = Reward.GetRewardDecodings(json, "rewards");
+                profile.CheckRankedReward(rewards);
+                RewardsController.instance.ShowRewardsList(rewards);
+            });
+        }
+
+        /// <summary>
+        /// onClan gets null while the player is in no clan.
+        /// </summary>
+        public void GetClan(Action<Clan> onClan)
+        {
+            Request(GameServer.instance.Clan, json =>
+            {
+                profile.UpdateClan(json.GetDecoding<Clan>("clan"));
+                onClan(profile.clan);
+            });
+        }
+
+        public void ClanInfo(string clanId)
+        {
+            Request(r => GameServer.instance.ClanInfo(clanId, r), json => GUIGame.instance.ShowClanInfoPopup(json.GetDecoding<Clan>("clan")));
+        }
+
+        public void JoinClan(string clanId)
+        {
+            Request(r => GameServer.instance.JoinClan(clanId, r), ShowClan);
+        }
+
+        public void CreateClan(string name, IconInfo badge, CountryInfo country)
+        {
+            Request(r => GameServer.instance.CreateClan(name, badge, country, r), ShowClan);
+        }
+
+        private void ShowClan(IDictionary<string, object> json)
+        {
+            profile.UpdateClan(json.GetDecoding<Clan>("clan"));
+            GUIGame.instance.ShowClanScreen(profile.clan);
+        }
+
+        public void LeaveClan(string clanId)
+        {
+            Request(r => GameServer.instance.LeaveClan(clanId, r), json =>
+            {
+                profile.UpdateClan(null);
+                GUIGame.instance.MainMenus();
+            });
+        }
+
+        /// <summary>
+        /// The chat line comes back through the realtime server.
+        /// </summary>
+        public void WriteToClan(string text)
+        {
+            Request(r => GameServer.instance.WriteToClan(text, r), null);
+        }
+
+        /// <summary>
+        /// Takes the part out of the clan storage into the inventory.
+        /// </summary>
+        public void ClanGetFromStorage(string partId)
+        {
+            Request(r => GameServer.instance.GetFromStorage(partId, r), json =>
+            {
+                profile.inventory.AddPart(json.GetDecoding<CharacterPart>("part"), true);
+                profile.UpdateClan(json.GetDecoding<Clan>("clan"));
+            });
+        }
+
+        public void PlayerDetails(string playerId)
+        {
+            Request(r => GameServer.instance.PlayerDetails(playerId, r), json => GUIGame.instance.ShowProfilePreview(json.GetDecoding<Player>("player")));
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Vellatix.Duels
+{
+	public enum DamageType
+	{
+		Physical,
+		Fire,
+		Lighting,
+		Poison,
+		Cold,
+		Holy
+	}
+}

@@ -1,0 +1,33 @@
+namespace Vellatix.Duels
+{
+    /// <summary>
+    /// The main menu page of the player's rank.
+    /// </summary>
+    public class RankBaseGUIView : GUIView
+    {
+        private RankBase rankBase
+        {
+            get { return RankingController.instance.rankBase; }
+        }
+
+        public bool isActive
+        {
+            get { return rankBase != null && rankBase.isActive; }
+        }
+
+        public int place
+        {
+            get { return rankBase == null ? -1 : rankBase.place; }
+        }
+
+        private void OnEnable()
+        {
+            RankingController.OnRefresh += OnDataChanged;
+        }
+
+        private void OnDisable()
+        {
+            RankingController.OnRefresh -= OnDataChanged;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using Vellatix.Json;
+
+namespace Vellatix.Duels
+{
+    /// <summary>
+    /// A group of players ranked against each other, as /ranking/group replies it.
+    /// </summary>
+    public class RankingGroup : IJsonDecoding
+    {
+        public string id { get; private set; }
+
+        public void Decode(IDictionary<string, object> json)
+        {
+            id = json.GetString("_id");
+        }
+    }
+}
