@@ -90,6 +90,29 @@ namespace Duels.Tests {
 			Assert.True(EngineHost.RunUntil(() => _frames.IsHided(frameB), 1));
 		}
 
+		[Fact]
+		public void GameCountsOverlayShowsAndWarningsRunTheirCallbacks() {
+			var connecting = DB.GetItem<GUIPopupInfo>("Connecting");
+			Vellatix.Duels.GUIGame.instance.ShowConnectingPopup();
+			Vellatix.Duels.GUIGame.instance.ShowConnectingPopup();
+			Vellatix.Duels.GUIGame.instance.HideConnectingPopup();
+			EngineHost.RunSeconds(1);
+			Assert.Equal(GUILayerFormState.Ready, _popups.GetState(connecting));
+			Vellatix.Duels.GUIGame.instance.HideConnectingPopup();
+			EngineHost.RunSeconds(1);
+			Assert.Equal(GUILayerFormState.None, _popups.GetState(connecting));
+
+			var oks = 0;
+			Vellatix.Duels.GUIGame.instance.ShowWarning("No keys", () => oks++);
+			EngineHost.RunSeconds(1);
+			Assert.Contains("warnintText=No keys", Program.Screen());
+			// With no cancel callback, cancel does what OK does.
+			UnityEngine.Object.FindObjectOfType<Vellatix.Duels.WarningGUIView>().CancelAction();
+			EngineHost.RunSeconds(1);
+			Assert.Equal(1, oks);
+			Assert.DoesNotContain("No keys", Program.Screen());
+		}
+
 		public class Score : ItemModel {
 			public float score => GetItem<float[]>()[0];
 			public event Action<int> fired;
