@@ -55,7 +55,7 @@ namespace Duels.Tests {
 
 			_popups.HideAll();
 			EngineHost.RunSeconds(1);
-			Assert.Contains(_popups.GetCurrentPopups(), p => p.formInfo == popupB);
+			Assert.Contains(popupB, _popups.GetCurrentPopups().Select(p => p.formInfo));
 			Assert.Equal(GUILayerFormState.None, _popups.GetState(popupA));
 		}
 
