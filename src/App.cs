@@ -75,7 +75,7 @@ namespace Vellatix
                 tutorial = new Tutorial(json.GetChild<IDictionary<string, object>>("tutorial"));
             }
             OnLoginSuccess.SafeInvoke();
-            GUIGame.instance.MainMenus();
+            SceneLoader.instance.LoadMenu();
         }
 
         /// <summary>
@@ -169,7 +169,12 @@ namespace Vellatix
         {
             Request(r => GameServer.instance.ApplyCrate(partId, r), json =>
             {
-                profile.character.ReplacePart(json.GetDecoding<CharacterPart>("part"));
+                var part = json.GetDecoding<CharacterPart>("part");
+                // A part not claimed into the inventory yet goes straight onto the character.
+                if (!profile.Equip(part))
+                {
+                    profile.character.ReplacePart(part);
+                }
                 profile.character.FireOnChanged();
                 GUIGame.instance.MainMenus();
             });

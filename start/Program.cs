@@ -151,14 +151,31 @@ public static class Program {
 	/// <summary>Calls the public method a button or toggle is wired to.</summary>
 	private static void Call(string componentName, string methodName, string[] args) {
 		var component = Find(componentName);
-		var method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+		var methods = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
 			.Where(m => m.Name == methodName)
-			.FirstOrDefault(m => m.GetParameters().Count(p => !p.IsOptional && !p.IsDefined(typeof(ParamArrayAttribute))) <= args.Length
+			.Where(m => m.GetParameters().Count(p => !p.IsOptional && !p.IsDefined(typeof(ParamArrayAttribute))) <= args.Length
 				&& (m.GetParameters().Length >= args.Length || m.GetParameters().Any(p => p.IsDefined(typeof(ParamArrayAttribute)))));
-		if (method == null) {
-			throw new ArgumentException(componentName + " has no method " + methodName + " taking " + args.Length + " arguments");
+		MethodInfo method = null;
+		object[] values = null;
+		// The first overload whose parameters the args convert to.
+		foreach (var m in methods) {
+			try {
+				values = Arguments(m.GetParameters(), args);
+				method = m;
+				break;
+			} catch (Exception e) when (e is InvalidCastException || e is FormatException || e is ArgumentException || e is OverflowException) {
+			}
 		}
-		var parameters = method.GetParameters();
+		if (method == null) {
+			throw new ArgumentException(componentName + " has no method " + methodName + " taking " + string.Join(" ", args));
+		}
+		var result = method.Invoke(component, values);
+		if (method.ReturnType != typeof(void)) {
+			Console.WriteLine(result == null ? "null" : result.ToString());
+		}
+	}
+
+	private static object[] Arguments(ParameterInfo[] parameters, string[] args) {
 		var values = new object[parameters.Length];
 		for (var i = 0; i < parameters.Length; ++i) {
 			var p = parameters[i];
@@ -173,10 +190,7 @@ public static class Program {
 				values[i] = i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue;
 			}
 		}
-		var result = method.Invoke(component, values);
-		if (method.ReturnType != typeof(void)) {
-			Console.WriteLine(result == null ? "null" : result.ToString());
-		}
+		return values;
 	}
 
 	/// <summary>Types into the InputField held by a field of the component.</summary>

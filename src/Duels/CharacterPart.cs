@@ -70,6 +70,7 @@ namespace Vellatix.Duels
 			this.resistances = JsonCodingUtils.GetDecodings<ResistanceAffix>(data, "resistances").ToList();
 			this.battleResultModifiers = JsonCodingUtils.GetDecodings<BattleResultModificator>(data, "brms").ToList();
 
+			this.action = JsonCodingUtils.GetDecoding<CharacterAction>(data, "action", null);
 			this.mpdpoints = JsonValuesUtils.GetInt32(data, "mpdpoints");
             // Level defaults to 1 when the server omits it.
             this.lvl = JsonValuesUtils.GetInt32(data, "lvl", 1);

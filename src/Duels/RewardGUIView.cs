@@ -123,6 +123,7 @@ namespace Vellatix.Duels
 				return;
 			}
 
+			_part = null;
 			if (reward is CharacterPartReward)
 			{
 				_part = (reward as CharacterPartReward).characterPart;

@@ -12,10 +12,12 @@ namespace Vellatix.Duels
         }
 
         /// <summary>
-        /// Back to the menu: the main menus show again.
+        /// Back to the menu: as the menu scene starts, its placement shows the hero or the crate, then
+        /// the main menus show again.
         /// </summary>
         public void LoadMenu()
         {
+            MenuPlacement.instance.Check(null);
             GUIGame.instance.MainMenus();
         }
     }

@@ -24,16 +24,24 @@ namespace GameServerStandIn {
     public class Server {
         // ServerErrors.cs code table: 100 "General error".
         const int GeneralError = 100;
+        // 150 "Insufficient keys", 500 "No active crate to open", 600 "Unknown part".
+        const int InsufficientKeys = 150;
+        const int NoActiveCrate = 500;
+        const int UnknownPart = 600;
 
         readonly JsonObject _catalogue;
         readonly List<Player> _players = new List<Player>();
-        readonly Dictionary<string, Func<Player, JsonObject>> _routes;
+        readonly Dictionary<string, Func<Player, JsonObject, JsonObject>> _routes;
 
         public Server(JsonObject catalogue) {
             _catalogue = catalogue;
-            _routes = new Dictionary<string, Func<Player, JsonObject>> {
-                { "/general/login", Login },
-                { "/ranking/info", RankInfo },
+            _routes = new Dictionary<string, Func<Player, JsonObject, JsonObject>> {
+                { "/general/login", (p, _) => Login(p) },
+                { "/ranking/info", (p, _) => RankInfo(p) },
+                { "/crates/open", (p, _) => OpenCrate(p) },
+                { "/crates/cancel", (p, _) => CancelCrate(p) },
+                { "/crates/apply", ApplyCrate },
+                { "/crates/buy", BuyCrate },
             };
         }
 
@@ -65,7 +73,7 @@ namespace GameServerStandIn {
             if (!Monitor.TryEnter(player)) return new JsonObject { ["busy"] = true };
             try {
                 var changed = Regenerate(player) | created;
-                var reply = route(player);
+                var reply = route(player, body);
                 if (changed) reply["_u"] = Currencies(player);
                 return reply;
             } finally {
@@ -88,6 +96,7 @@ namespace GameServerStandIn {
                 ["division"] = _catalogue["division"].DeepClone(),
                 ["mmr"] = _catalogue["mmr"].DeepClone(),
                 ["lootBattles"] = 0,
+                ["_reward"] = _catalogue["startReward"].DeepClone(),
             };
             foreach (var c in _catalogue["currencies"].AsObject()) player.currencies[c.Key] = new Currency { value = (int)c.Value["start"] };
 
@@ -141,6 +150,15 @@ namespace GameServerStandIn {
             return changed;
         }
 
+        // Takes price keys; false when the player has fewer. Regenerate starts the timer of a currency no longer full.
+        bool TakeKeys(Player player, int price) {
+            var keys = player.currencies["Key"];
+            if (keys.value < price) return false;
+            keys.value -= price;
+            Regenerate(player);
+            return true;
+        }
+
         // "<Currency>@Value" for every currency (SyncController / CurrencyInfo), plus the key timer data for regenerating ones.
         JsonObject Currencies(Player player) {
             var json = new JsonObject();
@@ -186,6 +204,77 @@ namespace GameServerStandIn {
                 ["place"] = place,
                 ["mmr"] = player.profile["mmr"].DeepClone(),
                 ["division"] = player.profile["division"].DeepClone(),
+            };
+        }
+
+        // Pays the unclaimed reward's price and rolls its crate.
+        JsonObject OpenCrate(Player player) {
+            if (player.profile["_reward"] is not JsonObject reward) return Error("No active crate to open", NoActiveCrate);
+            var price = (int)reward["price"];
+            if (!TakeKeys(player, price)) return Error("Insufficient keys", InsufficientKeys);
+            player.profile.Remove("_reward");
+            return Rolled(player, (string)reward["info"], price);
+        }
+
+        // Drops the unclaimed reward unopened.
+        JsonObject CancelCrate(Player player) {
+            if (!player.profile.Remove("_reward")) return Error("No active crate to open", NoActiveCrate);
+            return new JsonObject();
+        }
+
+        // Puts the inventory part "partId" on the character; the character's part of the same type goes into the inventory.
+        JsonObject ApplyCrate(Player player, JsonObject body) {
+            var id = (string)body["partId"];
+            var inventory = player.profile["inventory"]["parts"].AsArray();
+            var part = inventory.FirstOrDefault(p => (string)p["__id"] == id);
+            if (part == null) return Error("Unknown part " + id, UnknownPart);
+            var parts = player.profile["character"]["parts"].AsArray();
+            var type = (string)_catalogue["partTypes"][(string)part["info"]];
+            var worn = parts.FirstOrDefault(p => (string)_catalogue["partTypes"][(string)p["info"]] == type);
+            inventory.Remove(part);
+            if (worn != null) {
+                parts.Remove(worn);
+                inventory.Add(worn);
+            }
+            parts.Add(part);
+            return new JsonObject { ["part"] = part.DeepClone() };
+        }
+
+        // A shop crate for its key price; a special offer's "payload" does not change the price here.
+        JsonObject BuyCrate(Player player, JsonObject body) {
+            var info = (string)body["info"];
+            var entry = ShopCrate(info);
+            if (entry == null) return Error("Unknown crate " + info);
+            var price = (int)entry["price"];
+            if (!TakeKeys(player, price)) return Error("Insufficient keys", InsufficientKeys);
+            return Rolled(player, info, price);
+        }
+
+        JsonNode ShopCrate(string info) {
+            return _catalogue["crates"].AsArray().FirstOrDefault(c => (string)c["info"] == info);
+        }
+
+        // An opened crate of "amount" new parts (1 when not a shop crate), which also go into the inventory, with the keys left.
+        // Each part: a random template, a rarity of the crate's rollingRarities (else any), a random quality,
+        // the stat value scaled by the rarity's factor.
+        JsonObject Rolled(Player player, string info, int price) {
+            var entry = ShopCrate(info);
+            var rarities = entry?["rollingRarities"].AsArray().Select(r => (string)r).ToList() ?? _catalogue["rarities"].AsObject().Select(r => r.Key).ToList();
+            var names = _catalogue["parts"].AsObject().Select(p => p.Key).ToList();
+            var qualities = _catalogue["qualities"].AsArray();
+            var rewards = new JsonArray();
+            for (var i = 0; i < ((int?)entry?["amount"] ?? 1); i++) {
+                var part = Part(names[Random.Shared.Next(names.Count)]);
+                var rarity = rarities[Random.Shared.Next(rarities.Count)];
+                part["rarity"] = rarity;
+                part["quality"] = qualities[Random.Shared.Next(qualities.Count)].DeepClone();
+                part["stat"]["value"] = (int)Math.Round((int)part["stat"]["value"] * (double)_catalogue["rarities"][rarity]);
+                player.profile["inventory"]["parts"].AsArray().Add(part.DeepClone());
+                rewards.Add(new JsonObject { ["type"] = "CharacterPart", ["reward"] = part });
+            }
+            return new JsonObject {
+                ["crate"] = new JsonObject { ["info"] = info, ["rewards"] = rewards, ["price"] = price, ["isOpen"] = true },
+                ["_u"] = Currencies(player),
             };
         }
     }

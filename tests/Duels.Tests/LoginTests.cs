@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Net;
-using System.Threading;
 using UnityEngine;
 using Vellatix;
 using Vellatix.Duels;
@@ -11,35 +8,11 @@ using Xunit;
 
 namespace Duels.Tests {
 	/// <summary>The game against the stand-in game server, on a free port of this machine.</summary>
-	public class LoginTests : Scene, IDisposable {
-		private readonly HttpListener _server;
+	public class LoginTests : ServerScene {
 		private readonly CurrencyInfo _keys;
 
 		public LoginTests() {
-			_server = GameServerStandIn.Program.Listen(serverPort);
 			_keys = DB.GetItem<CurrencyInfo>("Key");
-		}
-
-		public void Dispose() {
-			_server.Close();
-		}
-
-		/// <summary>Runs frames at about their real pace, so that replies from the server can come in.</summary>
-		private static bool WaitFor(Func<bool> condition, float seconds = 10) {
-			var clock = Stopwatch.StartNew();
-			while (!condition()) {
-				if (clock.Elapsed.TotalSeconds > seconds) {
-					return false;
-				}
-				EngineHost.RunFrame();
-				Thread.Sleep(5);
-			}
-			return true;
-		}
-
-		private void LogIn() {
-			Program.CreateScene();
-			Assert.True(WaitFor(() => App.instance.profile != null && GUIFrames.instance.GetCurrentFrameInfo() != null));
 		}
 
 		[Fact]
@@ -52,21 +25,19 @@ namespace Duels.Tests {
 			Assert.True(WaitFor(() => GUIPopups.instance.GetState(GameDefaults.instance.defaultLoadingScreen) == GUILayerFormState.None));
 			var screen = Program.Screen();
 			Assert.Contains(GUIFrames.instance.GetCurrentFrameInfo().name, screen);
-			Assert.Contains("character=" + profile.character.name, screen);
-			Assert.Contains("keys=3", screen);
+			Assert.Contains("crateInfo=Crate_Wooden, cratePrice=1", screen);
 		}
 
 		[Fact]
 		public void ErrorReplyShowsTheMappedText() {
 			LogIn();
-			// The stand-in has no crate to open for a new player: it answers with an error.
-			App.instance.OpenCrate();
-			Assert.True(WaitFor(() => Program.Screen().Contains("General error")));
+			App.instance.BuyCrate("Crate_Iron", null);
+			Assert.True(WaitFor(() => Program.Screen().Contains("Insufficient keys")));
 		}
 
 		[Fact]
 		public void TransportErrorShowsTheOverlay() {
-			_server.Close();
+			server.Close();
 			Program.CreateScene();
 			Assert.True(WaitFor(() => Program.Screen().Contains("ErrorOverlay")));
 			Assert.Null(App.instance.profile);

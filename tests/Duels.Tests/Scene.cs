@@ -1,7 +1,10 @@
+using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Vellatix;
 using Vellatix.Duels;
@@ -27,6 +30,37 @@ namespace Duels.Tests {
 			serverPort = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
 			typeof(GameServerHostInfo).GetField("_port", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(DB.GetItem<GameServerHostInfo>(), serverPort);
+		}
+	}
+
+	/// <summary>The game against the stand-in game server on that port.</summary>
+	public abstract class ServerScene : Scene, IDisposable {
+		protected readonly HttpListener server;
+
+		protected ServerScene() {
+			server = GameServerStandIn.Program.Listen(serverPort);
+		}
+
+		public void Dispose() {
+			server.Close();
+		}
+
+		/// <summary>Runs frames at about their real pace, so that replies from the server can come in.</summary>
+		protected static bool WaitFor(Func<bool> condition, float seconds = 10) {
+			var clock = Stopwatch.StartNew();
+			while (!condition()) {
+				if (clock.Elapsed.TotalSeconds > seconds) {
+					return false;
+				}
+				EngineHost.RunFrame();
+				Thread.Sleep(5);
+			}
+			return true;
+		}
+
+		protected void LogIn() {
+			Program.CreateScene();
+			Assert.True(WaitFor(() => App.instance.profile != null && GUIFrames.instance.GetCurrentFrameInfo() != null));
 		}
 	}
 }
