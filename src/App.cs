@@ -195,12 +195,68 @@ namespace Vellatix
             Request(r => GameServer.instance.Opponent(reroll, r), json => onOpponent(new Character(json.GetChild<IDictionary<string, object>>("opponent"))));
         }
 
+        /// <summary>
+        /// A battle against the player's loot opponent, with rewards when loot is set; once onBattle has it, its
+        /// arena loads.
+        /// </summary>
+        public void StartRandomBattle(bool loot, Action<LootBattle> onBattle)
+        {
+            Request(r => { if (loot) GameServer.instance.LootBattle(r); else GameServer.instance.RandomBattle(r); },
+                json => LoadBattle(new LootBattle(json.GetChild<IDictionary<string, object>>("battle")), onBattle));
+        }
+
+        public void StartRankedBattle(string groupId, string enemyId, Action<RankedBattle> onBattle)
+        {
+            Request(r => GameServer.instance.RankedBattle(groupId, enemyId, r),
+                json => LoadBattle(new RankedBattle(json.GetChild<IDictionary<string, object>>("battle")), onBattle));
+        }
+
+        private static void LoadBattle<T>(T battle, Action<T> onBattle) where T : BaseBattle
+        {
+            onBattle(battle);
+            SceneLoader.instance.LoadBattle(battle.location, null);
+        }
+
+        /// <summary>
+        /// Completes the battle the arena has played: its rewards show, then the menu does. The server gives the
+        /// loot crate, when asked for, as the unclaimed reward.
+        /// </summary>
+        public void CompleteRandomBattle(bool lootCrate)
+        {
+            var battle = BattleController.instance.battle;
+            Request(r => GameServer.instance.CompleteRandomBattle(lootCrate, r), json =>
+            {
+                battle.ApplyChanges(json);
+                profile.ApplyChanges(json.GetChild<IDictionary<string, object>>("profile"));
+                if (json.ContainsKey("reward"))
+                {
+                    profile.unclaimedReward = json.GetDecoding<CrateReward>("reward");
+                }
+                RewardsController.instance.InitRewards(battle);
+                if (RewardsController.instance.rewards.Any())
+                {
+                    RewardsController.instance.ShowBattleRewards();
+                }
+                else
+                {
+                    SceneLoader.instance.LoadMenu();
+                }
+            });
+        }
+
         public void CompleteRankedBattle()
         {
             Request(GameServer.instance.CompleteRankedBattle, json =>
             {
                 var rewards = Reward.GetRewardDecodings(json, "rewards");
                 profile.CheckRankedReward(rewards);
+                RankingController.instance.Refresh();
+                // The rewards list shows nothing and never ends when empty.
+                if (rewards.Length == 0)
+                {
+                    SceneLoader.instance.LoadMenu();
+                    return;
+                }
                 RewardsController.instance.ShowRewardsList(rewards);
             });
         }

@@ -20,6 +20,13 @@ namespace Vellatix {
 		}
 
 		/// <summary>
+		/// True when the object's layer is one of the mask's (LayerMask.GetMask).
+		/// </summary>
+		public static bool InLayer(this GameObject gameObject, int layerMask) {
+			return (layerMask & (1 << gameObject.layer)) != 0;
+		}
+
+		/// <summary>
 		/// Sets the layer of every object below, inactive ones too, and of the object itself when
 		/// includeSelf.
 		/// </summary>

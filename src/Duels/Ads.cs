@@ -155,7 +155,7 @@ namespace Vellatix.Duels {
         /// <summary>
         /// Fires only when the reward is earned, so closing early reports nothing to the caller.
         /// </summary>
-        public void HandleRewardBasedVideoRewarded(object sender, Reward args) {
+        public void HandleRewardBasedVideoRewarded(object sender, GoogleMobileAds.Api.Reward args) {
             _onRewarded.SafeInvoke(RewardedResult.Showed);
         }
 

@@ -9,6 +9,7 @@ namespace Vellatix.Duels {
         private Queue<GameObject> _objectsToEnable = new Queue<GameObject>();
         
         private void Start() {
+            StartCoroutine(C_Enable());
         }
 
         protected override AnimationFixer GetThis() {

@@ -20,6 +20,11 @@ namespace Vellatix.Duels
 		[DBItemMetaField]
 		public float multiplier;
 
+		/// <summary>
+		/// How a fighter plays the action and how its target answers.
+		/// </summary>
+		public BattleAnimationInfo animation;
+
 		public string title_temp;
 	}
 }

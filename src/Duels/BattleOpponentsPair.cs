@@ -11,11 +11,24 @@ namespace Vellatix.Duels
         public BaseBattle battle;
 
         /// <summary>
+        /// The opponent's place in the ranking group; null for a loot battle.
+        /// </summary>
+        public Rank rank;
+
+        /// <summary>
         /// The player against an opponent of a loot (unranked) battle.
         /// </summary>
         public static BattleOpponentsPair FromLootOpponent(Character opponent)
         {
             return new BattleOpponentsPair { player1Character = App.instance.profile.character, player2Character = opponent };
+        }
+
+        /// <summary>
+        /// The player against a player of the ranking group.
+        /// </summary>
+        public static BattleOpponentsPair FromRank(Rank rank)
+        {
+            return new BattleOpponentsPair { player1Character = App.instance.profile.character, player2Character = rank.character, ranked = true, rank = rank };
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Vellatix.Duels
@@ -43,5 +44,38 @@ namespace Vellatix.Duels
         /// Parts that replace every decoded part of their type; none when null.
         /// </summary>
         public PartsReplacementInfo partsReplacements;
+
+        /// <summary>
+        /// The clips a fighter draws from at random: when it wins, loses, takes a critical hit or a plain hit.
+        /// </summary>
+        public List<AnimationInfo> victoryAnimations;
+        public List<AnimationInfo> defeatAnimations;
+        public List<AnimationInfo> critAnimations;
+        public List<AnimationInfo> responseAnimations;
+
+        public AnimationInfo GetRandomVictoryAnimation()
+        {
+            return victoryAnimations.RandomItem();
+        }
+
+        public AnimationInfo GetRandomDefeatAnimation()
+        {
+            return defeatAnimations.RandomItem();
+        }
+
+        public AnimationInfo GetRandomCritAnimation()
+        {
+            return critAnimations.RandomItem();
+        }
+
+        public List<AnimationInfo> GetResponseAnimations()
+        {
+            return responseAnimations;
+        }
+
+        public List<AnimationInfo> GetCritAnimations()
+        {
+            return critAnimations;
+        }
     }
 }

@@ -20,6 +20,11 @@ namespace Vellatix.Duels
             get { return rankBase == null ? -1 : rankBase.place; }
         }
 
+        public void ShowRankingGroup()
+        {
+            RankingController.instance.ShowRankingGroup();
+        }
+
         private void OnEnable()
         {
             RankingController.OnRefresh += OnDataChanged;

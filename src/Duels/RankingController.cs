@@ -15,6 +15,11 @@ namespace Vellatix.Duels
         /// </summary>
         public RankBase rankBase { get; private set; }
 
+        /// <summary>
+        /// The player's ranking group; null until it has been shown.
+        /// </summary>
+        public RankingGroup rankingGroup { get; private set; }
+
         protected override RankingController GetThis()
         {
             return this;
@@ -39,6 +44,21 @@ namespace Vellatix.Duels
                 {
                     rankBase = response.json.ToDecoding<RankBase>();
                     OnRefresh.SafeInvoke();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Asks for the player's ranking group and shows it, whose players can be fought.
+        /// </summary>
+        public void ShowRankingGroup()
+        {
+            GameServer.instance.RankingGroup(response =>
+            {
+                if (!response.isError && !response.json.ContainsKey("error"))
+                {
+                    rankingGroup = response.json.GetDecoding<RankingGroup>("group");
+                    GUIGame.instance.ShowRankingGroup(rankingGroup);
                 }
             });
         }

@@ -162,11 +162,13 @@ namespace Vellatix.Duels
 		}
 
 		/// <summary>
-		/// The guard is reset and an interstitial preloaded before the base show.
+		/// The guard and the pair cached by an earlier show are reset and an interstitial preloaded before the
+		/// base show.
 		/// </summary>
 		protected override void OnShow()
 		{
 			_battleLoading = false;
+			_opponenetsPair = null;
 			Singleton<Ads>.instance.LoadInterstitial();
             
 			base.OnShow();

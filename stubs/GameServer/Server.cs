@@ -21,7 +21,7 @@ namespace GameServerStandIn {
         public DateTime? nextAt;
     }
 
-    public class Server {
+    public partial class Server {
         // ServerErrors.cs code table: 100 "General error".
         const int GeneralError = 100;
         // 150 "Insufficient keys", 500 "No active crate to open", 600 "Unknown part".
@@ -38,6 +38,13 @@ namespace GameServerStandIn {
             _routes = new Dictionary<string, Func<Player, JsonObject, JsonObject>> {
                 { "/general/login", (p, _) => Login(p) },
                 { "/ranking/info", (p, _) => RankInfo(p) },
+                { "/ranking/group", (p, _) => RankingGroup(p) },
+                { "/battle/opponent", BattleOpponent },
+                { "/battle/random", (p, _) => StartLootBattle(p, false) },
+                { "/battle/loot", (p, _) => StartLootBattle(p, true) },
+                { "/battle/ranked", StartRankedBattle },
+                { "/battle/random/complete", CompleteLootBattle },
+                { "/battle/ranked/complete", (p, _) => CompleteRankedBattle(p) },
                 { "/crates/open", (p, _) => OpenCrate(p) },
                 { "/crates/cancel", (p, _) => CancelCrate(p) },
                 { "/crates/apply", ApplyCrate },

@@ -1,0 +1,29 @@
+// Stand-in for the Unity engine (UnityEngine): Camera, Screen and Gizmos; the camera projects points but renders nothing.
+namespace UnityEngine {
+    /// <summary>The screen size is a setting (a portrait phone by default).</summary>
+    public static class Screen {
+        public static int width { get; set; } = 1080;
+        public static int height { get; set; } = 1920;
+    }
+
+    public sealed class Camera : Behaviour {
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public float aspect => (float)Screen.width / Screen.height;
+
+        /// <summary>The perspective projection: (0,0) bottom left, (1,1) top right, z the depth in front of the camera.</summary>
+        public Vector3 WorldToViewportPoint(Vector3 position) {
+            var p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float h = (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * p.z;
+            if (h == 0f) return new Vector3(0.5f, 0.5f, p.z);
+            return new Vector3(0.5f + p.x / (h * aspect) * 0.5f, 0.5f + p.y / h * 0.5f, p.z);
+        }
+    }
+
+    /// <summary>Editor drawing: keeps its colour and draws nothing.</summary>
+    public static class Gizmos {
+        public static Color color { get; set; } = Color.white;
+        public static void DrawSphere(Vector3 center, float radius) { }
+    }
+}
