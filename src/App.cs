@@ -190,6 +190,39 @@ namespace Vellatix
             });
         }
 
+        /// <summary>
+        /// Sends the masteries as the player has set their points; the server takes the mastery points.
+        /// </summary>
+        public void ChangeMasteries()
+        {
+            Request(r => GameServer.instance.VerifyMasteriesChange(profile.masteries, r), json => profile.MasteriesVerified());
+        }
+
+        /// <summary>
+        /// Puts an inventory part on the character once the server has; the worn part goes to the inventory.
+        /// </summary>
+        public void Equip(CharacterPart part)
+        {
+            Request(r => GameServer.instance.VerifyEquip(part.id, r), json =>
+            {
+                profile.Equip(part);
+                profile.character.FireOnChanged();
+            });
+        }
+
+        /// <summary>
+        /// Takes an inventory part apart for mastery points.
+        /// </summary>
+        public void Disassemble(CharacterPart part)
+        {
+            Request(r => GameServer.instance.VerifyDisassemble(part.id, r), json =>
+            {
+                profile.inventory.RemovePart(part);
+                ProfileLocalData.instance.RemoveFromNew(part);
+                profile.CheckMasteryPointsReward(Reward.GetRewardDecodings(json, "rewards"));
+            });
+        }
+
         public void GetOpponent(bool reroll, Action<Character> onOpponent)
         {
             Request(r => GameServer.instance.Opponent(reroll, r), json => onOpponent(new Character(json.GetChild<IDictionary<string, object>>("opponent"))));

@@ -120,6 +120,12 @@ public static class Program {
 		if (value is Vellatix.Duels.CharacterPart) {
 			return Print(((Vellatix.Duels.CharacterPart)value).info);
 		}
+		if (value is Vellatix.Duels.ProfileActionBase) {
+			return Print(((Vellatix.Duels.ProfileActionBase)value).info);
+		}
+		if (value is Vellatix.Duels.Mastery) {
+			return ((Vellatix.Duels.Mastery)value).info.name + " " + ((Vellatix.Duels.Mastery)value).points;
+		}
 		if (value is IDBItem) {
 			return ((IDBItem)value).name;
 		}

@@ -68,7 +68,7 @@ namespace Vellatix.Duels
 		public string valueType
 		{
 			// Every action type other than Damage is shown as "Heal".
-			get { return info.type == BattleActionType.Damage ? "Damage" : "Heal"; }
+			get { return info.type == BattleValueType.Offensive ? "Damage" : "Heal"; }
 		}
 
 	}

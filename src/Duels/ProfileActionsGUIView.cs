@@ -24,6 +24,32 @@ namespace Vellatix.Duels
             instance = this;
         }
 
+        private void OnEnable()
+        {
+            Profile.OnActionChanged += Profile_OnActionChanged;
+        }
+
+        private void OnDisable()
+        {
+            Profile.OnActionChanged -= Profile_OnActionChanged;
+        }
+
+        /// <summary>
+        /// A levelled-up action takes the place of the old one in the lists.
+        /// </summary>
+        private void Profile_OnActionChanged(ProfileAction originAction, ProfileAction newAction)
+        {
+            UpdateLists();
+        }
+
+        /// <summary>
+        /// The action lists read the profile anew: they come from the ActionsDataSource next to this view.
+        /// </summary>
+        private void UpdateLists()
+        {
+            GetComponent<ActionsDataSource>().UpdateReceivers();
+        }
+
         /// <summary>
         /// The row whose context menu opens; the one opened before closes.
         /// </summary>
@@ -42,11 +68,19 @@ namespace Vellatix.Duels
             OnDataChanged();
         }
 
+        /// <summary>
+        /// Only an action out of hand can take the hand slot of the one being replaced; picking any other
+        /// leaves replace mode without a change.
+        /// </summary>
         public void ConfirmReplacing(ProfileAction action)
         {
-            App.instance.profile.ApplyActionChange(_replacedAction, action);
+            if (_replacedAction.isInHand && !action.isInHand)
+            {
+                App.instance.profile.ApplyActionChange(_replacedAction, action);
+            }
             _replacedAction = null;
             OnDataChanged();
+            UpdateLists();
         }
     }
 }

@@ -21,7 +21,7 @@ namespace GameServerStandIn {
         public DateTime? nextAt;
     }
 
-    public class Server {
+    public partial class Server {
         // ServerErrors.cs code table: 100 "General error".
         const int GeneralError = 100;
         // 150 "Insufficient keys", 500 "No active crate to open", 600 "Unknown part".
@@ -42,6 +42,12 @@ namespace GameServerStandIn {
                 { "/crates/cancel", (p, _) => CancelCrate(p) },
                 { "/crates/apply", ApplyCrate },
                 { "/crates/buy", BuyCrate },
+                { "/actions/replace", ReplaceAction },
+                { "/actions/levelup", LevelUpAction },
+                { "/actions/rearrange", RearrangeActions },
+                { "/masteries/change", ChangeMasteries },
+                { "/inventory/equip", Equip },
+                { "/inventory/disassemble", Disassemble },
             };
         }
 
