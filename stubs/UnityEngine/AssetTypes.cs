@@ -8,7 +8,7 @@ namespace UnityEngine {
 	public class Texture2D : Texture {
 	}
 
-	public class Material : Object {
+	public partial class Material : Object {
 	}
 
 	public class TextAsset : Object {

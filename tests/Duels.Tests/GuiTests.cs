@@ -18,76 +18,76 @@ namespace Duels.Tests {
 			_popups = GUIPopups.instance;
 		}
 
-		private static IDBItem ViewItem(GUIForm form) {
-			return form.GetComponentInChildren<GUIDBItemView>().dbItem;
+		private static object RewardTakenCallback(GUIForm form) {
+			return typeof(Vellatix.Duels.CrateRewardGUIView).GetField("_onRewardTaken", BindingFlags.Instance | BindingFlags.NonPublic)
+				.GetValue(form.GetComponent<Vellatix.Duels.CrateRewardGUIView>());
 		}
 
 		[Fact]
-		public void FrameGetsArgsAndClosingItBringsBackThePreviousWithSavedData() {
-			var frameA = DB.GetItem<GUIFrameInfo>("TestFrameA");
-			var frameB = DB.GetItem<GUIFrameInfo>("TestFrameB");
-			var store = DB.GetItem("Store");
-			_frames.Show(frameA, ShowOptions.None, store);
-			Assert.True(EngineHost.RunUntil(() => _frames.IsShowed(frameA), 2));
-			Assert.Same(store, ViewItem(_frames.GetFormInstance(frameA)));
+		public void FrameGetsArgsAndClosingTheNextOneBringsItBack() {
+			var crateFrame = DB.GetItem<GUIFrameInfo>("MainMenuCrate");
+			var rankFrame = DB.GetItem<GUIFrameInfo>("PageRank");
+			Action onRewardTaken = () => { };
+			_frames.Show(crateFrame, ShowOptions.None, onRewardTaken);
+			Assert.True(EngineHost.RunUntil(() => _frames.IsShowed(crateFrame), 2));
+			Assert.Same(onRewardTaken, RewardTakenCallback(_frames.GetFormInstance(crateFrame)));
 
-			_frames.Show(frameB, ShowOptions.None, DB.GetItem("App"));
-			Assert.True(EngineHost.RunUntil(() => _frames.IsShowed(frameB) && _frames.IsHided(frameA), 2));
-			Assert.Contains("TestFrameB", Program.Screen());
-			Assert.DoesNotContain("TestFrameA", Program.Screen());
+			_frames.Show(rankFrame);
+			Assert.True(EngineHost.RunUntil(() => _frames.IsShowed(rankFrame) && _frames.IsHided(crateFrame), 2));
+			Assert.Contains("PageRank", Program.Screen());
+			Assert.DoesNotContain("MainMenuCrate", Program.Screen());
 
-			_frames.Hide(frameB);
-			Assert.True(EngineHost.RunUntil(() => _frames.IsShowed(frameA) && _frames.IsHided(frameB), 2));
-			Assert.Same(frameA, _frames.GetCurrentFrameInfo());
-			// Frame A is not pooled: a new instance gets its item back from the saved data.
-			Assert.Same(store, ViewItem(_frames.GetFormInstance(frameA)));
+			_frames.Hide(rankFrame);
+			Assert.True(EngineHost.RunUntil(() => _frames.IsShowed(crateFrame) && _frames.IsHided(rankFrame), 2));
+			Assert.Same(crateFrame, _frames.GetCurrentFrameInfo());
+			// The crate frame is pooled: back on screen, it still holds the callback it was shown with.
+			Assert.Same(onRewardTaken, RewardTakenCallback(_frames.GetFormInstance(crateFrame)));
 		}
 
 		[Fact]
-		public void PopupsShowTogetherAndHideAllKeepsForcedOne() {
-			var popupA = DB.GetItem<GUIPopupInfo>("TestPopupA");
-			var popupB = DB.GetItem<GUIPopupInfo>("TestPopupB");
-			_popups.Show(popupA);
-			_popups.Show(popupB, ShowOptions.Immediate, DB.GetItem("App"));
+		public void PopupsShowTogetherAndHideAllKeepsTheLoadingScreen() {
+			var note = DB.GetItem<GUIPopupInfo>("Note");
+			var loading = DB.GetItem<GUIPopupInfo>("LoadingScreen");
+			_popups.Show(note, ShowOptions.None, new Vellatix.Duels.NoteGUIView.Note { text = "Saved" });
+			_popups.Show(loading, ShowOptions.Immediate);
 			EngineHost.RunSeconds(1);
-			Assert.Equal(GUILayerFormState.Ready, _popups.GetState(popupA));
-			Assert.Equal(GUILayerFormState.Ready, _popups.GetState(popupB));
+			Assert.Equal(GUILayerFormState.Ready, _popups.GetState(note));
+			Assert.Equal(GUILayerFormState.Ready, _popups.GetState(loading));
 
 			_popups.HideAll();
 			EngineHost.RunSeconds(1);
-			Assert.Contains(popupB, _popups.GetCurrentPopups().Select(p => p.formInfo));
-			Assert.Equal(GUILayerFormState.None, _popups.GetState(popupA));
+			Assert.Contains(loading, _popups.GetCurrentPopups().Select(p => p.formInfo));
+			Assert.Equal(GUILayerFormState.None, _popups.GetState(note));
 		}
 
 		[Fact]
 		public void FormContextsOpenAndCloseWithTheForm() {
-			var frameB = DB.GetItem<GUIFrameInfo>("TestFrameB");
-			var popupA = DB.GetItem<GUIPopupInfo>("TestPopupA");
-			frameB.contexts = new GUIFormInfo[] { popupA };
-			_frames.Show(DB.GetItem<GUIFrameInfo>("TestFrameA"));
-			_frames.Show(frameB);
+			var rankFrame = DB.GetItem<GUIFrameInfo>("PageRank");
+			var locker = DB.GetItem<GUIPopupInfo>("Locker");
+			rankFrame.contexts = new GUIFormInfo[] { locker };
+			_frames.Show(DB.GetItem<GUIFrameInfo>("MainMenuCrate"));
+			_frames.Show(rankFrame);
 			EngineHost.RunSeconds(1);
-			Assert.Equal(GUILayerFormState.Ready, _popups.GetState(popupA));
+			Assert.Equal(GUILayerFormState.Ready, _popups.GetState(locker));
 			_frames.GetCurrentFrame().Close();
 			EngineHost.RunSeconds(1);
-			Assert.Equal(GUILayerFormState.None, _popups.GetState(popupA));
+			Assert.Equal(GUILayerFormState.None, _popups.GetState(locker));
 		}
 
 		[Fact]
 		public void AppearanceEffectPlaysForwardThenBack() {
-			var frameB = DB.GetItem<GUIFrameInfo>("TestFrameB");
-			_frames.Show(frameB);
-			var form = _frames.GetFormInstance(frameB);
+			var warning = DB.GetItem<GUIPopupInfo>("Warning");
+			Vellatix.Duels.GUIGame.instance.ShowWarning("No keys");
+			var form = UnityEngine.Object.FindObjectOfType<Vellatix.Duels.WarningGUIView>().transform;
 			EngineHost.RunFrames(3);
-			var growing = form.transform.localScale.x;
-			Assert.InRange(growing, 0.01f, 0.99f);
-			Assert.True(EngineHost.RunUntil(() => _frames.IsShowed(frameB), 1));
-			Assert.Equal(1f, form.transform.localScale.x, 3);
+			Assert.InRange(form.localScale.x, 0.01f, 0.99f);
+			Assert.True(EngineHost.RunUntil(() => _popups.GetState(warning) == GUILayerFormState.Ready, 1));
+			Assert.Equal(1f, form.localScale.x, 3);
 
-			_frames.Hide(frameB);
+			_popups.Hide(warning);
 			EngineHost.RunFrames(3);
-			Assert.InRange(form.transform.localScale.x, 0.01f, 0.99f);
-			Assert.True(EngineHost.RunUntil(() => _frames.IsHided(frameB), 1));
+			Assert.InRange(form.localScale.x, 0.01f, 0.99f);
+			Assert.True(EngineHost.RunUntil(() => _popups.GetState(warning) == GUILayerFormState.None, 1));
 		}
 
 		[Fact]
