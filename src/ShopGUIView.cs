@@ -9,6 +9,13 @@ namespace Vellatix
     {
         public List<CrateReceipt> crateReceipts { get { return ShopController.instance.crateReceipts; } }
 
+        public List<InAppReceipt> inAppReceipts { get { return ShopController.instance.inAppReceipts; } }
+
+        /// <summary>
+        /// Null when the server offers none.
+        /// </summary>
+        public SpecialCrateReceipt specialCrateReceipt { get { return ShopController.instance.specialCrateReceipt; } }
+
         private void OnEnable()
         {
             ShopController.OnRefresh += OnDataChanged;

@@ -21,7 +21,7 @@ namespace GameServerStandIn {
         public DateTime? nextAt;
     }
 
-    public class Server {
+    public partial class Server {
         // ServerErrors.cs code table: 100 "General error".
         const int GeneralError = 100;
         // 150 "Insufficient keys", 500 "No active crate to open", 600 "Unknown part".
@@ -42,6 +42,8 @@ namespace GameServerStandIn {
                 { "/crates/cancel", (p, _) => CancelCrate(p) },
                 { "/crates/apply", ApplyCrate },
                 { "/crates/buy", BuyCrate },
+                { "/shop/buy", ShopBuy },
+                { "/shop/verify", Verify },
             };
         }
 
@@ -254,11 +256,11 @@ namespace GameServerStandIn {
             return _catalogue["crates"].AsArray().FirstOrDefault(c => (string)c["info"] == info);
         }
 
-        // An opened crate of "amount" new parts (1 when not a shop crate), which also go into the inventory, with the keys left.
+        // An opened crate of "amount" new parts (1 when not a shop or special crate), which also go into the inventory, with the keys left.
         // Each part: a random template, a rarity of the crate's rollingRarities (else any), a random quality,
         // the stat value scaled by the rarity's factor.
         JsonObject Rolled(Player player, string info, int price) {
-            var entry = ShopCrate(info);
+            var entry = ShopCrate(info) ?? SpecialCrate(info);
             var rarities = entry?["rollingRarities"].AsArray().Select(r => (string)r).ToList() ?? _catalogue["rarities"].AsObject().Select(r => r.Key).ToList();
             var names = _catalogue["parts"].AsObject().Select(p => p.Key).ToList();
             var qualities = _catalogue["qualities"].AsArray();
