@@ -48,6 +48,8 @@ namespace GameServerStandIn {
                 { "/masteries/change", ChangeMasteries },
                 { "/inventory/equip", Equip },
                 { "/inventory/disassemble", Disassemble },
+                { "/shop/buy", ShopBuy },
+                { "/shop/verify", Verify },
             };
         }
 
@@ -260,11 +262,11 @@ namespace GameServerStandIn {
             return _catalogue["crates"].AsArray().FirstOrDefault(c => (string)c["info"] == info);
         }
 
-        // An opened crate of "amount" new parts (1 when not a shop crate), which also go into the inventory, with the keys left.
+        // An opened crate of "amount" new parts (1 when not a shop or special crate), which also go into the inventory, with the keys left.
         // Each part: a random template, a rarity of the crate's rollingRarities (else any), a random quality,
         // the stat value scaled by the rarity's factor.
         JsonObject Rolled(Player player, string info, int price) {
-            var entry = ShopCrate(info);
+            var entry = ShopCrate(info) ?? SpecialCrate(info);
             var rarities = entry?["rollingRarities"].AsArray().Select(r => (string)r).ToList() ?? _catalogue["rarities"].AsObject().Select(r => r.Key).ToList();
             var names = _catalogue["parts"].AsObject().Select(p => p.Key).ToList();
             var qualities = _catalogue["qualities"].AsArray();
