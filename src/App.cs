@@ -15,6 +15,7 @@ namespace Vellatix
     public class App : Singleton<App>
     {
         private const string ProfileIdentifierKey = "App.profileIdentifier";
+        private const float BusyRetryDelay = 0.5f;
 
         public static event Action OnStartApp;
         public static event Action OnLoginSuccess;
@@ -95,7 +96,8 @@ namespace Vellatix
         }
 
         /// <summary>
-        /// Runs one route with the connecting popup up until its reply has come.
+        /// Runs one route with the connecting popup up until its reply has come. A "busy" reply (the server was
+        /// still on another request of the player, so it ran nothing) sends the request again a moment later.
         /// </summary>
         private void Request(Action<Action<GameServerResponse>> route, Action<IDictionary<string, object>> apply)
         {
@@ -103,6 +105,11 @@ namespace Vellatix
             route(response =>
             {
                 GUIGame.instance.HideConnectingPopup();
+                if (response.isBusy)
+                {
+                    MonoBehaviourUtils.WaitTime(this, BusyRetryDelay, () => Request(route, apply));
+                    return;
+                }
                 Apply(response, apply);
             });
         }
@@ -217,6 +224,24 @@ namespace Vellatix
             });
         }
 
+        /// <summary>
+        /// The player's clan screen, or while the player is in no clan the clan search with the suggested clans.
+        /// </summary>
+        public void ShowClans()
+        {
+            Request(GameServer.instance.Clan, json =>
+            {
+                if (json.ContainsKey("clan"))
+                {
+                    ShowClan(json);
+                }
+                else
+                {
+                    GUIGame.instance.ShowClanSeachScreen(json.GetDecodings<BaseClan>("clans").ToList());
+                }
+            });
+        }
+
         public void ClanInfo(string clanId)
         {
             Request(r => GameServer.instance.ClanInfo(clanId, r), json => GUIGame.instance.ShowClanInfoPopup(json.GetDecoding<Clan>("clan")));
@@ -232,9 +257,13 @@ namespace Vellatix
             Request(r => GameServer.instance.CreateClan(name, badge, country, r), ShowClan);
         }
 
+        /// <summary>
+        /// Closes the popups over it, such as the clan info the player joined from.
+        /// </summary>
         private void ShowClan(IDictionary<string, object> json)
         {
             profile.UpdateClan(json.GetDecoding<Clan>("clan"));
+            GUIPopups.instance.HideAll();
             GUIGame.instance.ShowClanScreen(profile.clan);
         }
 
@@ -256,7 +285,8 @@ namespace Vellatix
         }
 
         /// <summary>
-        /// Takes the part out of the clan storage into the inventory.
+        /// Takes the part out of the clan storage into the inventory; the clan screen under the compare popup
+        /// gets the clan without it.
         /// </summary>
         public void ClanGetFromStorage(string partId)
         {
@@ -264,6 +294,8 @@ namespace Vellatix
             {
                 profile.inventory.AddPart(json.GetDecoding<CharacterPart>("part"), true);
                 profile.UpdateClan(json.GetDecoding<Clan>("clan"));
+                GUIPopups.instance.Hide(GUIGame.instance.characterPartComparePopup);
+                GUIFrames.instance.GetCurrentFrame().SetViewsParams(new object[] { profile.clan });
             });
         }
 

@@ -14,7 +14,7 @@ namespace Vellatix.Duels
 
         public CharacterPartInfo info => item.part.info;
 
-        public BattleActionInfo battleActionInfo => item.part.action.info;
+        public BattleActionInfo battleActionInfo => item.part.action?.info;
 
         public Color rarityColor => item.part.rarity.color;
 

@@ -38,6 +38,10 @@ namespace GameServerStandIn {
         }
 
         static void Reply(Server server, HttpListenerContext context) {
+            if (context.Request.IsWebSocketRequest) {
+                server.Accept(context).Wait();
+                return;
+            }
             JsonObject reply;
             try {
                 var body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();

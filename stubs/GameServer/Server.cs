@@ -21,7 +21,7 @@ namespace GameServerStandIn {
         public DateTime? nextAt;
     }
 
-    public class Server {
+    public partial class Server {
         // ServerErrors.cs code table: 100 "General error".
         const int GeneralError = 100;
         // 150 "Insufficient keys", 500 "No active crate to open", 600 "Unknown part".
@@ -42,7 +42,17 @@ namespace GameServerStandIn {
                 { "/crates/cancel", (p, _) => CancelCrate(p) },
                 { "/crates/apply", ApplyCrate },
                 { "/crates/buy", BuyCrate },
+                { "/clan", (p, _) => PlayerClan(p) },
+                { "/clan/info", ClanInfo },
+                { "/clans/join", JoinClan },
+                { "/clans/create", CreateClan },
+                { "/clan/write", WriteToClan },
+                { "/clan/brag", Brag },
+                { "/clan/leave", LeaveClan },
+                { "/clan/exchange", TakeFromStorage },
+                { "/profiles/details", PlayerDetails },
             };
+            SeedClans();
         }
 
         public static JsonObject Error(string msg, int code = GeneralError) {

@@ -30,6 +30,7 @@ namespace Duels.Tests {
 			serverPort = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
 			typeof(GameServerHostInfo).GetField("_port", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(DB.GetItem<GameServerHostInfo>(), serverPort);
+			typeof(RealtimeServerHostInfo).GetField("_port", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Resources.Load<RealtimeServerHostInfo>("DB/Server/RealtimeServerHost"), serverPort);
 		}
 	}
 
