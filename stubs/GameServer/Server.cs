@@ -50,7 +50,17 @@ namespace GameServerStandIn {
                 { "/inventory/disassemble", Disassemble },
                 { "/shop/buy", ShopBuy },
                 { "/shop/verify", Verify },
+                { "/clan", (p, _) => PlayerClan(p) },
+                { "/clan/info", ClanInfo },
+                { "/clans/join", JoinClan },
+                { "/clans/create", CreateClan },
+                { "/clan/write", WriteToClan },
+                { "/clan/brag", Brag },
+                { "/clan/leave", LeaveClan },
+                { "/clan/exchange", TakeFromStorage },
+                { "/profiles/details", PlayerDetails },
             };
+            SeedClans();
         }
 
         public static JsonObject Error(string msg, int code = GeneralError) {
