@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Camera, Screen and Gizmos; the camera projects points but renders nothing.
+using System.Linq;
 namespace UnityEngine {
     /// <summary>The screen size is a setting (a portrait phone by default).</summary>
     public static class Screen {
@@ -11,6 +12,9 @@ namespace UnityEngine {
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public float aspect => (float)Screen.width / Screen.height;
+
+        /// <summary>The first enabled camera tagged "MainCamera" in the active scene objects; null when there is none.</summary>
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
         /// <summary>The perspective projection: (0,0) bottom left, (1,1) top right, z the depth in front of the camera.</summary>
         public Vector3 WorldToViewportPoint(Vector3 position) {
