@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using Vellatix;
 using Vellatix.Duels;
@@ -69,6 +70,22 @@ namespace Duels.Tests {
 				BattleController.DamageDealt -= played.Add;
 				return;
 			}
+		}
+
+		[Fact]
+		public void RerollGivesANewOpponentOnlyForAWatchedVideo() {
+			LogInToMenu();
+			Program.Execute("call LootFightGUIView Fight");
+			Assert.True(WaitFor(() => Program.Screen().Contains("VersusGUIView")));
+			var versus = GUIPopups.instance.GetCurrentPopups().First(p => p.formInfo.name == "Versus").GetComponent<VersusGUIView>();
+			var opponent = versus.opponentCharacter;
+			Program.Execute("call VersusGUIView RerollCharacter");
+			EngineHost.RunFrames(30);
+			Assert.Same(opponent, versus.opponentCharacter);
+
+			RewardBasedVideoAd.Instance.watched = true;
+			Program.Execute("call VersusGUIView RerollCharacter");
+			Assert.True(WaitFor(() => versus.opponentCharacter != opponent));
 		}
 
 		[Fact]
