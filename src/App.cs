@@ -126,6 +126,11 @@ namespace Vellatix
             });
         }
 
+        public void RegisterFacebook(string facebookId, string name, Action onRegistered)
+        {
+            Request(r => GameServer.instance.RegisterFacebook(facebookId, name, r), json => onRegistered());
+        }
+
         /// <summary>
         /// The bought crate is opened at once; closing its frame returns to the shop.
         /// </summary>

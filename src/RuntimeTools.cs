@@ -107,7 +107,7 @@ namespace Vellatix {
                 ShowTools();
             }
             // DragWindow comes last so the buttons above receive clicks before dragging.
-            GUI.DragWindow();
+            UnityEngine.GUI.DragWindow();
         }
 
         private void ShowHeader() {

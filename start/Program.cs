@@ -64,6 +64,18 @@ public static class Program {
 						Thread.Sleep(1000 / 30);
 					}
 					break;
+				case "touch" when words.Count == 2:
+					// A tap on the debug window's button or toggle with that text.
+					GUI.Press(words[1]);
+					EngineHost.RunFrame();
+					break;
+				case "touch":
+					// The pointer is held down at x, y (pixels from the bottom-left corner of the screen) meanwhile.
+					Input.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0f);
+					Input.pointerDown = true;
+					Execute("wait " + words[3]);
+					Input.pointerDown = false;
+					break;
 				case "screen":
 					Console.Write(Screen());
 					break;
@@ -100,6 +112,10 @@ public static class Program {
 					text.AppendLine("    " + view.GetType().Name + " " + string.Join(", ", values));
 				}
 			}
+		}
+		// Then the debug windows drawn in the last frame.
+		foreach (var window in GUI.shown) {
+			text.AppendLine("IMGUI " + window);
 		}
 		return text.ToString();
 	}

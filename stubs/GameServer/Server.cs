@@ -59,6 +59,8 @@ namespace GameServerStandIn {
                 { "/clan/leave", LeaveClan },
                 { "/clan/exchange", TakeFromStorage },
                 { "/profiles/details", PlayerDetails },
+                { "/profiles/rename", Rename },
+                { "/profiles/registerFacebook", RegisterFacebook },
             };
             SeedClans();
         }

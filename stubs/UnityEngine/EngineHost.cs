@@ -6,8 +6,8 @@ using System.Linq;
 namespace UnityEngine {
     /// <summary>
     /// Runs the engine headless. One frame: advance Time by a fixed step; pending Start; Update; coroutines that
-    /// wait for the next frame, time, a condition, a coroutine or an operation; LateUpdate; end-of-frame
-    /// coroutines; due Destroy calls.
+    /// wait for the next frame, time, a condition, a coroutine or an operation; LateUpdate; OnGUI (once, drawing
+    /// nothing); end-of-frame coroutines; due Destroy calls.
     /// </summary>
     public static class EngineHost {
         internal static readonly List<GameObject> _roots = new List<GameObject>();
@@ -58,6 +58,9 @@ namespace UnityEngine {
             Send("Update", true);
             Coroutine.Resume(false);
             Send("LateUpdate", true);
+            GUI.BeginFrame();
+            Send("OnGUI", true);
+            GUI.EndFrame();
             Coroutine.Resume(true);
             for (int i; (i = _destroyQueue.FindIndex(d => d.time <= Time.time)) >= 0;) {
                 var obj = _destroyQueue[i].obj;
