@@ -1,12 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): Camera, Screen and Gizmos; the camera projects points but renders nothing.
+// Stand-in for the Unity engine (UnityEngine): Camera and Gizmos; the camera projects points but renders nothing.
 using System.Linq;
 namespace UnityEngine {
-    /// <summary>The screen size is a setting (a portrait phone by default).</summary>
-    public static class Screen {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
-    }
-
     public sealed class Camera : Behaviour {
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
