@@ -145,7 +145,7 @@ namespace Vellatix
 			PropertyInfo member;
 			if (!TryGetMemberInfo(out member, out target, log))
 			{
-				_error = true; // mended: _error was never set, so a broken delegate re-ran reflection and logged on every use
+				_error = true;
 				return false;
 			}
 			// The cache is built before the delegates, because it decides which delegate type each

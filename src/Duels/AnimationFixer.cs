@@ -9,7 +9,6 @@ namespace Vellatix.Duels {
         private Queue<GameObject> _objectsToEnable = new Queue<GameObject>();
         
         private void Start() {
-            StartCoroutine(C_Enable());
         }
 
         protected override AnimationFixer GetThis() {
