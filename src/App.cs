@@ -10,7 +10,7 @@ namespace Vellatix
 {
     /// <summary>
     /// The application module: logs the device's player in at start, holds the profile and the server
-    /// tutorial, and wraps the game server routes the screens call, applying each reply.
+    /// tutorial until it is completed, and wraps the game server routes the screens call, applying each reply.
     /// </summary>
     public class App : Singleton<App>
     {
@@ -77,6 +77,22 @@ namespace Vellatix
             }
             OnLoginSuccess.SafeInvoke();
             SceneLoader.instance.LoadMenu();
+        }
+
+        /// <summary>
+        /// Ends the tutorial with the part the player kept from its crate and the name the player has taken; the reply
+        /// holds the character with both. The player's rank counts from now on, and the main menu follows.
+        /// </summary>
+        public void CompleteTutorial(string name)
+        {
+            Request(r => GameServer.instance.CompleteTutorial(name, tutorial.choosedPart.id, r), json =>
+            {
+                tutorial = null;
+                profile.character.Decode(json.GetChild<IDictionary<string, object>>("character"));
+                profile.character.FireOnChanged();
+                RankingController.instance.Refresh();
+                GUIGame.instance.MainMenus();
+            });
         }
 
         /// <summary>
@@ -271,6 +287,10 @@ namespace Vellatix
                 if (json.ContainsKey("reward"))
                 {
                     profile.unclaimedReward = json.GetDecoding<CrateReward>("reward");
+                }
+                if (battle is TutorialBattle)
+                {
+                    TutorialController.instance.NextStep();
                 }
                 RewardsController.instance.InitRewards(battle);
                 if (RewardsController.instance.rewards.Any())

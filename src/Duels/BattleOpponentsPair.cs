@@ -24,6 +24,14 @@ namespace Vellatix.Duels
         }
 
         /// <summary>
+        /// The two characters of a battle the player has already, such as the tutorial's.
+        /// </summary>
+        public static BattleOpponentsPair FromBattle(BaseBattle battle)
+        {
+            return new BattleOpponentsPair { player1Character = battle.player1Character, player2Character = battle.player2Character, battle = battle };
+        }
+
+        /// <summary>
         /// The player against a player of the ranking group.
         /// </summary>
         public static BattleOpponentsPair FromRank(Rank rank)

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using Vellatix.Json;
 
 namespace Vellatix.Duels
 {
     /// <summary>
-    /// Keeps the player's rank from the game server, asked for at every login.
+    /// Keeps the player's rank from the game server, asked for at every login, and the ranking group once shown,
+    /// asked for again as the realtime server tells of its changes.
     /// </summary>
     public class RankingController : Singleton<RankingController>
     {
@@ -28,11 +30,13 @@ namespace Vellatix.Duels
         private void OnEnable()
         {
             App.OnLoginSuccess += Refresh;
+            Realtime.OnGroupUpdated += RefreshGroup;
         }
 
         private void OnDisable()
         {
             App.OnLoginSuccess -= Refresh;
+            Realtime.OnGroupUpdated -= RefreshGroup;
         }
 
         public void Refresh()
@@ -49,7 +53,7 @@ namespace Vellatix.Duels
         }
 
         /// <summary>
-        /// Asks for the player's ranking group and shows it, whose players can be fought.
+        /// Asks for the player's ranking group and shows it, whose players can be fought; its changes are subscribed to.
         /// </summary>
         public void ShowRankingGroup()
         {
@@ -58,7 +62,24 @@ namespace Vellatix.Duels
                 if (!response.isError && !response.json.ContainsKey("error"))
                 {
                     rankingGroup = response.json.GetDecoding<RankingGroup>("group");
+                    Realtime.instance.SubscribeForGroupChanges(rankingGroup.id);
                     GUIGame.instance.ShowRankingGroup(rankingGroup);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The shown group has changed on the server: it is asked for again and taken in place, so that whatever
+        /// shows it shows its new ranks.
+        /// </summary>
+        private void RefreshGroup()
+        {
+            GameServer.instance.RankingGroup(response =>
+            {
+                if (!response.isError && !response.isBusy && !response.json.ContainsKey("error"))
+                {
+                    rankingGroup.Decode(response.json.GetChild<IDictionary<string, object>>("group"));
+                    OnRefresh.SafeInvoke();
                 }
             });
         }

@@ -95,9 +95,10 @@ namespace GameServerStandIn {
         }
 
         // The loot battle's rewards go to the player; a won one gives the loot crate, when asked for, as the unclaimed reward.
+        // With none waiting, in the tutorial, its next battle is completed.
         JsonObject CompleteLootBattle(Player player, JsonObject body) {
             var state = _battleStates.GetOrCreateValue(player);
-            if (state.kind != "loot") return Error("No active battle to complete", NoActiveBattle);
+            if (state.kind != "loot") return player.tutorial != null ? CompleteTutorialBattle(player) : Error("No active battle to complete", NoActiveBattle);
             var battle = state.battle;
             state.battle = null;
             state.kind = null;
@@ -115,7 +116,8 @@ namespace GameServerStandIn {
             return reply;
         }
 
-        // The MMR change is the player's; a win gives keys, and a new division its Relegation reward.
+        // The MMR change is the player's; a win gives keys, and a new division its Relegation reward. The group's
+        // realtime subscribers hear of the change.
         JsonObject CompleteRankedBattle(Player player) {
             var state = _battleStates.GetOrCreateValue(player);
             if (state.kind != "ranked") return Error("No active battle to complete", NoActiveBattle);
@@ -134,6 +136,7 @@ namespace GameServerStandIn {
                 rewards.Add(new JsonObject { ["type"] = "Relegation", ["reward"] = division });
             }
             Claim(player, rewards);
+            GroupUpdated((string)state.group["_id"]);
             return new JsonObject { ["rewards"] = rewards, ["_u"] = Currencies(player) };
         }
 

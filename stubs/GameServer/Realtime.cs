@@ -1,5 +1,6 @@
 // Stand-in for the game's realtime (socket.io) server: the engine.io v4 / socket.io v5 packets a socket.io client needs
-// over a WebSocket on the game server's own port (open, connect, events both ways, ping/pong, disconnect).
+// over a WebSocket on the game server's own port (open, connect, events both ways, ping/pong, disconnect); a ranking group's
+// changes ("gupdate") go to the links that joined it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +19,8 @@ namespace GameServerStandIn {
         public WebSocket socket;
         public readonly SemaphoreSlim sending = new SemaphoreSlim(1);
         public bool ponged = true;
+        // The ranking groups the client has joined ("joinGroup" {gid}), whose changes it hears ("gupdate").
+        public readonly HashSet<string> groups = new HashSet<string>();
     }
 
     public partial class Server {
@@ -60,8 +63,10 @@ namespace GameServerStandIn {
                         break;
                     } else if (packet.StartsWith("42")) {
                         var args = JsonNode.Parse(packet.Substring(packet.IndexOf('['))).AsArray();
-                        // "joinGroup" {gid}: this stand-in keeps no ranking groups, so it sends no "gupdate".
                         Console.WriteLine($"realtime: {player?.id} sent {args[0]}");
+                        if ((string)args[0] == "joinGroup" && (string)args[1]?["gid"] is string gid) {
+                            lock (connection.groups) connection.groups.Add(gid);
+                        }
                     }
                 }
             } catch (WebSocketException) {
@@ -96,6 +101,14 @@ namespace GameServerStandIn {
             Connection[] targets;
             lock (_connections) targets = _connections.Where(c => c.player != except && players.Contains(c.player)).ToArray();
             var packet = "42" + (data == null ? new JsonArray(name) : new JsonArray(name, data.DeepClone())).ToJsonString();
+            foreach (var connection in targets) _ = Send(connection, packet);
+        }
+
+        /// <summary>Tells the links that joined the ranking group that it has changed ("gupdate" {gid}).</summary>
+        void GroupUpdated(string gid) {
+            Connection[] targets;
+            lock (_connections) targets = _connections.Where(c => { lock (c.groups) return c.groups.Contains(gid); }).ToArray();
+            var packet = "42" + new JsonArray("gupdate", new JsonObject { ["gid"] = gid }).ToJsonString();
             foreach (var connection in targets) _ = Send(connection, packet);
         }
 

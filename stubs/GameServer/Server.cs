@@ -37,6 +37,7 @@ namespace GameServerStandIn {
             _catalogue = catalogue;
             _routes = new Dictionary<string, Func<Player, JsonObject, JsonObject>> {
                 { "/general/login", (p, _) => Login(p) },
+                { "/general/tutorial/complete", CompleteTutorial },
                 { "/ranking/info", (p, _) => RankInfo(p) },
                 { "/ranking/group", (p, _) => RankingGroup(p) },
                 { "/battle/opponent", BattleOpponent },
@@ -128,12 +129,8 @@ namespace GameServerStandIn {
             if (_catalogue["tutorial"] is JsonObject tutorial) {
                 player.tutorial = new JsonObject { ["index"] = 0 };
                 var opponents = tutorial["opponents"].AsArray();
-                for (var i = 0; i < 3; i++) {
-                    player.tutorial["battle" + (i + 1)] = new JsonObject {
-                        ["location"] = _catalogue["location"].DeepClone(),
-                        ["player1Character"] = character.DeepClone(),
-                        ["player2Character"] = new JsonObject { ["name"] = opponents[i]["name"].DeepClone(), ["parts"] = Parts(opponents[i]["parts"]) },
-                    };
+                for (var i = 0; i < TutorialBattles; i++) {
+                    player.tutorial["battle" + (i + 1)] = TutorialBattle(player, new JsonObject { ["name"] = opponents[i]["name"].DeepClone(), ["parts"] = Parts(opponents[i]["parts"]) });
                 }
                 player.tutorial["partCrate"] = new JsonObject {
                     ["info"] = tutorial["partCrate"].DeepClone(),

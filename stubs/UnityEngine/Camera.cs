@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Camera, Screen and Gizmos; the camera projects points but renders nothing.
+// Stand-in for the Unity engine (UnityEngine): Camera, Light, Screen and Gizmos; the camera projects points but renders nothing, the light lights nothing.
 using System.Linq;
 namespace UnityEngine {
     /// <summary>The screen size is a setting (a portrait phone by default).</summary>
@@ -12,6 +12,11 @@ namespace UnityEngine {
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public float aspect => (float)Screen.width / Screen.height;
+        /// <summary>Where Render draws; null for the screen.</summary>
+        public RenderTexture targetTexture { get; set; }
+
+        /// <summary>Draws nothing.</summary>
+        public void Render() { }
 
         /// <summary>The first enabled camera tagged "MainCamera" in the active scene objects; null when there is none.</summary>
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
@@ -24,6 +29,9 @@ namespace UnityEngine {
             return new Vector3(0.5f + p.x / (h * aspect) * 0.5f, 0.5f + p.y / h * 0.5f, p.z);
         }
     }
+
+    /// <summary>A light keeps its enabled state and lights nothing.</summary>
+    public sealed class Light : Behaviour { }
 
     /// <summary>Editor drawing: keeps its colour and draws nothing.</summary>
     public static class Gizmos {

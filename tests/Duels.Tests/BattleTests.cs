@@ -76,7 +76,8 @@ namespace Duels.Tests {
 			LogInToMenu();
 			Program.Execute("call RankBaseGUIView ShowRankingGroup");
 			Assert.True(WaitFor(() => Program.Screen().Contains("RankGUIView")));
-			var ranks = RankingController.instance.rankingGroup.ranks;
+			var group = RankingController.instance.rankingGroup;
+			var ranks = group.ranks;
 			var mmr = ranks.First(r => r.isPlayer).mmr;
 			Program.Execute("call RankGUIView#" + ranks.FindIndex(r => !r.isPlayer) + " Fight");
 			Assert.True(WaitFor(() => Program.Screen().Contains("VersusGUIView")));
@@ -92,6 +93,8 @@ namespace Duels.Tests {
 				Program.Execute("call RewardGUIView Take");
 			}
 			Assert.True(WaitFor(InMenu));
+			// The group shown before has heard of the change over the realtime link and come again.
+			Assert.True(WaitFor(() => group.ranks.First(r => r.isPlayer).mmr == battle.mmrTotal));
 			Program.Execute("call RankBaseGUIView ShowRankingGroup");
 			Assert.True(WaitFor(() => RankingController.instance.rankingGroup.ranks.First(r => r.isPlayer).mmr == battle.mmrTotal));
 		}
