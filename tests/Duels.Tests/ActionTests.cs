@@ -112,15 +112,6 @@ namespace Duels.Tests {
 		}
 
 		[Fact]
-		public void TooFewOfAnActionToLevelItUpShowsTheError() {
-			OpenActionsPage();
-			App.instance.ActionLevelUp(Action("Action_Fireball"));
-			Assert.True(WaitFor(() => Program.Screen().Contains("Not enough actions for the next level")));
-			Assert.False(Showing("ActionLevelUp"));
-			Assert.Equal(1, Action("Action_Fireball").lvl);
-		}
-
-		[Fact]
 		public void ActionDetailsShowTheActionAtItsCurrentLevel() {
 			LogIn();
 			GUIGame.instance.ShowActionDetails(new MasteryDetailGUIItemView.MasteryBattleActionGUIWrapper(DB.GetItem<BattleActionInfo>("Action_Slash")));

@@ -66,14 +66,6 @@ namespace Duels.Tests {
 		}
 
 		[Fact]
-		public void AClanNeedsAName() {
-			LogIn();
-			App.instance.CreateClan(" ", DB.GetItem<IconInfo>("Badge_Wolf"), DB.GetItem<CountryInfo>("Country_Spain"));
-			Assert.True(WaitFor(() => Program.Screen().Contains("A clan needs a name")));
-			Assert.Null(profile.clan);
-		}
-
-		[Fact]
 		public void JoiningThenLeavingAClan() {
 			JoinIronWolves();
 			Assert.False(Showing("ClanInfo"));

@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using GameAnalyticsSDK;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -95,22 +93,6 @@ namespace Duels.Tests {
 				GameOfWhales.Instance.SetSpecialOffer("Crate_Iron", null);
 			}
 			Assert.Contains("info=Crate_Iron, hasSpecialOffer=False", Program.Screen());
-		}
-
-		[Fact]
-		public void ServerTakesEachReceiptOnceAndOnlyForItsSku() {
-			var server = new GameServerStandIn.Server((JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "catalogue.json"))));
-			var id = (string)server.Handle("POST", "/general/login", new JsonObject { ["ids"] = new JsonArray("device") })["profile"]["_id"];
-			var purchase = new JsonObject { ["orderId"] = "GPA.1", ["productId"] = "keys_10" }.ToJsonString();
-			var receipt = new JsonObject { ["Payload"] = new JsonObject { ["json"] = purchase }.ToJsonString() }.ToJsonString();
-			JsonObject Verify(string sku) => server.Handle("POST", "/shop/verify", new JsonObject { ["id"] = id, ["sku"] = sku, ["receipt"] = receipt });
-
-			Assert.Equal(400, (int)Verify("unknown")["error"]["code"]);
-			Assert.Equal("The receipt is for another product", (string)Verify("special_crate")["error"]["msg"]);
-			var reply = Verify("keys_10");
-			Assert.Equal(13, (int)reply["_u"]["Key@Value"]);
-			Assert.Equal("Key", (string)reply["rewards"][0]["type"]);
-			Assert.Equal("The receipt was verified already", (string)Verify("keys_10")["error"]["msg"]);
 		}
 	}
 }

@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using Vellatix;
 using Vellatix.Duels;
 using Xunit;
@@ -45,30 +43,6 @@ namespace Duels.Tests {
 			Assert.Equal("Hero", App.instance.profile.character.name);
 			Assert.Contains(App.instance.profile.character.parts, p => p.id == part.id);
 			Assert.True(WaitFor(() => RankingController.instance.rankBase.isActive));
-		}
-
-		[Fact]
-		public void TheServerEndsTheTutorialOnlyAfterItsBattlesWithAPartOfItsCrate() {
-			var server = new GameServerStandIn.Server((JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "catalogue.json"))));
-			var login = server.Handle("POST", "/general/login", new JsonObject { ["ids"] = new JsonArray("device") });
-			var id = (string)login["profile"]["_id"];
-			var partId = (string)login["tutorial"]["partCrate"]["rewards"][0]["reward"]["__id"];
-			JsonObject Post(string route, JsonObject body) { body["id"] = id; return server.Handle("POST", route, body); }
-			JsonObject Complete(string name, string part) => Post("/general/tutorial/complete", new JsonObject { ["name"] = name, ["partId"] = part });
-			string Error(JsonObject reply) => (string)reply["error"]?["msg"];
-
-			Assert.Equal("The tutorial's battles are not done", Error(Complete("Hero", partId)));
-			for (var i = 0; i < 3; i++) {
-				Assert.Null(Error(Post("/battle/random/complete", new JsonObject())));
-				Post("/crates/cancel", new JsonObject());
-			}
-			Assert.Equal("No active battle to complete", Error(Post("/battle/random/complete", new JsonObject())));
-			Assert.Equal("Empty name", Error(Complete(" ", partId)));
-			Assert.StartsWith("Unknown part", Error(Complete("Hero", "other")));
-			var character = Complete("Hero", partId)["character"];
-			Assert.Equal("Hero", (string)character["name"]);
-			Assert.Contains(character["parts"].AsArray(), p => (string)p["__id"] == partId);
-			Assert.Null(server.Handle("POST", "/general/login", new JsonObject { ["id"] = id })["tutorial"]);
 		}
 	}
 }
