@@ -10,7 +10,6 @@ using Xunit;
 namespace Duels.Tests {
 	/// <summary>Battle actions, masteries, inventory parts and notices, against the stand-in game server.</summary>
 	public class ActionTests : ServerScene {
-		private static Profile profile => App.instance.profile;
 		private static int masteryPoints => GameDefaults.instance.masteryPoints.value;
 
 		private static T[] Shown<T>() where T : Component {
@@ -19,10 +18,6 @@ namespace Duels.Tests {
 
 		private static ProfileActionGUIListItemView Row(string info) {
 			return Shown<ProfileActionGUIListItemView>().Single(r => r.info.name == info);
-		}
-
-		private static bool Showing(string popup) {
-			return GUIPopups.instance.GetCurrentPopups().Any(p => p.formInfo.name == popup);
 		}
 
 		private static ProfileAction Action(string info) {

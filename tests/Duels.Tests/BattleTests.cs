@@ -77,7 +77,7 @@ namespace Duels.Tests {
 			LogInToMenu();
 			Program.Execute("call LootFightGUIView Fight");
 			Assert.True(WaitFor(() => Program.Screen().Contains("VersusGUIView")));
-			var versus = GUIPopups.instance.GetCurrentPopups().First(p => p.formInfo.name == "Versus").GetComponent<VersusGUIView>();
+			var versus = Popup<VersusGUIView>("Versus");
 			var opponent = versus.opponentCharacter;
 			Program.Execute("call VersusGUIView RerollCharacter");
 			EngineHost.RunFrames(30);

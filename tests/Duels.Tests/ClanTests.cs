@@ -13,13 +13,8 @@ using Xunit;
 namespace Duels.Tests {
 	/// <summary>Clans and the clan chat, against the stand-in game server and its realtime endpoint.</summary>
 	public class ClanTests : ServerScene {
-		private static Profile profile => App.instance.profile;
 
 		private static string frame => GUIFrames.instance.GetCurrentFrameInfo()?.name;
-
-		private static bool Showing(string popup) {
-			return GUIPopups.instance.GetCurrentPopups().Any(p => p.formInfo.name == popup);
-		}
 
 		private static ClanGUIView clanScreen => GUIFrames.instance.GetCurrentFrame().GetComponent<ClanGUIView>();
 

@@ -8,16 +8,7 @@ using Xunit;
 namespace Duels.Tests {
 	/// <summary>Crates, their rewards and the crate shop, against the stand-in game server.</summary>
 	public class CrateTests : ServerScene {
-		private static Profile profile => App.instance.profile;
 		private static int keys => GameDefaults.instance.keyCurrencyInfo.value;
-
-		private static bool Showing(string popup) {
-			return GUIPopups.instance.GetCurrentPopups().Any(p => p.formInfo.name == popup);
-		}
-
-		private static T Popup<T>(string popup) where T : Component {
-			return GUIPopups.instance.GetCurrentPopups().First(p => p.formInfo.name == popup).GetComponent<T>();
-		}
 
 		private static Hash Helmet(int resistance) {
 			return new Hash { { "__id", "h" }, { "info", "Helmet_Iron" }, { "rarity", "Rarity_Rare" }, { "quality", "Quality_Normal" },

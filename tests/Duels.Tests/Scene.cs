@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -57,6 +58,16 @@ namespace Duels.Tests {
 				Thread.Sleep(5);
 			}
 			return true;
+		}
+
+		protected static Profile profile => App.instance.profile;
+
+		protected static bool Showing(string popup) {
+			return GUIPopups.instance.GetCurrentPopups().Any(p => p.formInfo.name == popup);
+		}
+
+		protected static T Popup<T>(string popup) where T : Component {
+			return GUIPopups.instance.GetCurrentPopups().First(p => p.formInfo.name == popup).GetComponent<T>();
 		}
 
 		protected void LogIn() {

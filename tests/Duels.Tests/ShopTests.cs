@@ -10,12 +10,7 @@ using Xunit;
 namespace Duels.Tests {
 	/// <summary>The real-money shop over the billing stand-in, the purchase verification and the analytics stand-ins.</summary>
 	public class ShopTests : ServerScene {
-		private static Profile profile => App.instance.profile;
 		private static int keys => GameDefaults.instance.keyCurrencyInfo.value;
-
-		private static bool Showing(string popup) {
-			return GUIPopups.instance.GetCurrentPopups().Any(p => p.formInfo.name == popup);
-		}
 
 		/// <summary>Logged in, with the billing's prices in and the shop open.</summary>
 		private void OpenShop() {
