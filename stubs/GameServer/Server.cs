@@ -293,9 +293,9 @@ namespace GameServerStandIn {
                 part["rarity"] = rarity;
                 part["quality"] = qualities[Random.Shared.Next(qualities.Count)].DeepClone();
                 part["stat"]["value"] = (int)Math.Round((int)part["stat"]["value"] * (double)_catalogue["rarities"][rarity]);
-                player.profile["inventory"]["parts"].AsArray().Add(part.DeepClone());
                 rewards.Add(new JsonObject { ["type"] = "CharacterPart", ["reward"] = part });
             }
+            Claim(player, rewards);
             return new JsonObject {
                 ["crate"] = new JsonObject { ["info"] = info, ["rewards"] = rewards, ["price"] = price, ["isOpen"] = true },
                 ["_u"] = Currencies(player),

@@ -38,13 +38,10 @@ namespace GameServerStandIn {
             }
             if (inapp == null) return Rolled(player, (string)special["info"], 0);
 
-            var amount = (int)inapp["amount"];
-            player.currencies["Key"].value += amount;
+            var rewards = new JsonArray(new JsonObject { ["type"] = "Key", ["reward"] = inapp["amount"].DeepClone() });
+            Claim(player, rewards);
             Regenerate(player);
-            return new JsonObject {
-                ["rewards"] = new JsonArray(new JsonObject { ["type"] = "Key", ["reward"] = amount }),
-                ["_u"] = Currencies(player),
-            };
+            return new JsonObject { ["rewards"] = rewards, ["_u"] = Currencies(player) };
         }
     }
 }
