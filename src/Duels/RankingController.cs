@@ -39,12 +39,19 @@ namespace Vellatix.Duels
             Realtime.OnGroupUpdated -= RefreshGroup;
         }
 
+        /// <summary>
+        /// Errors were shown by the server link; what they were asked for stays as it was.
+        /// </summary>
+        private static bool IsReply(GameServerResponse response)
+        {
+            return !response.isError && !response.json.ContainsKey("error");
+        }
+
         public void Refresh()
         {
             GameServer.instance.RankBase(response =>
             {
-                // Errors were shown by the server link; the rank stays as it was.
-                if (!response.isError && !response.json.ContainsKey("error"))
+                if (IsReply(response))
                 {
                     rankBase = response.json.ToDecoding<RankBase>();
                     OnRefresh.SafeInvoke();
@@ -59,7 +66,7 @@ namespace Vellatix.Duels
         {
             GameServer.instance.RankingGroup(response =>
             {
-                if (!response.isError && !response.json.ContainsKey("error"))
+                if (IsReply(response))
                 {
                     rankingGroup = response.json.GetDecoding<RankingGroup>("group");
                     Realtime.instance.SubscribeForGroupChanges(rankingGroup.id);
@@ -76,7 +83,7 @@ namespace Vellatix.Duels
         {
             GameServer.instance.RankingGroup(response =>
             {
-                if (!response.isError && !response.isBusy && !response.json.ContainsKey("error"))
+                if (IsReply(response) && !response.isBusy)
                 {
                     rankingGroup.Decode(response.json.GetChild<IDictionary<string, object>>("group"));
                     OnRefresh.SafeInvoke();
