@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): an ad loads on the next frame and, when shown, opens and closes
-// at once, as no one is there to see it; a rewarded video earns its reward only when RewardBasedVideoAd.Instance.watched is set.
+// at once, as no one is there to see it; a rewarded video plays to its end and earns its reward, unless a test sets
+// RewardBasedVideoAd.Instance.watched to false, which closes it unwatched.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -63,8 +64,8 @@ namespace GoogleMobileAds.Api {
         /// <summary>One per engine run: a reset engine (a new launch of the app) gets a new one.</summary>
         public static RewardBasedVideoAd Instance { get { return AdsExecutor.current.rewardBasedVideo; } }
 
-        /// <summary>Whether a shown video is watched to the end and earns its reward; by default it is closed unwatched.</summary>
-        public bool watched { get; set; }
+        /// <summary>Whether a shown video is watched to the end and earns its reward: so it is, unless a test sets false.</summary>
+        public bool watched { get; set; } = true;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         /// <summary>Never raised here: every load succeeds.</summary>

@@ -17,6 +17,7 @@ namespace Duels.Tests {
 			ads.ShowRewarded(results.Add);
 			EngineHost.RunFrame();
 			// Shown but closed unwatched: nothing reaches the caller.
+			RewardBasedVideoAd.Instance.watched = false;
 			ads.ShowRewarded(results.Add);
 			EngineHost.RunFrame();
 			RewardBasedVideoAd.Instance.watched = true;

@@ -79,6 +79,7 @@ namespace Duels.Tests {
 			Assert.True(WaitFor(() => Program.Screen().Contains("VersusGUIView")));
 			var versus = Popup<VersusGUIView>("Versus");
 			var opponent = versus.opponentCharacter;
+			RewardBasedVideoAd.Instance.watched = false;
 			Program.Execute("call VersusGUIView RerollCharacter");
 			EngineHost.RunFrames(30);
 			Assert.Same(opponent, versus.opponentCharacter);
