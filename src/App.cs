@@ -15,7 +15,7 @@ namespace Vellatix
     public class App : Singleton<App>
     {
         private const string ProfileIdentifierKey = "App.profileIdentifier";
-        private const float BusyRetryDelay = 0.5f;
+        public const float BusyRetryDelay = 0.5f;
 
         public static event Action OnStartApp;
         public static event Action OnLoginSuccess;

@@ -40,22 +40,31 @@ namespace Vellatix.Duels
         }
 
         /// <summary>
-        /// Errors were shown by the server link; what they were asked for stays as it was.
+        /// Runs one route and hands its reply on. A "busy" reply (the server was still on another request of the
+        /// player, so it ran nothing) asks again a moment later; errors were shown by the server link, and what they
+        /// were asked for stays as it was.
         /// </summary>
-        private static bool IsReply(GameServerResponse response)
+        private void Ask(Action<Action<GameServerResponse>> route, Action<GameServerResponse> apply)
         {
-            return !response.isError && !response.json.ContainsKey("error");
+            route(response =>
+            {
+                if (response.isBusy)
+                {
+                    MonoBehaviourUtils.WaitTime(this, App.BusyRetryDelay, () => Ask(route, apply));
+                }
+                else if (!response.isError && !response.json.ContainsKey("error"))
+                {
+                    apply(response);
+                }
+            });
         }
 
         public void Refresh()
         {
-            GameServer.instance.RankBase(response =>
+            Ask(GameServer.instance.RankBase, response =>
             {
-                if (IsReply(response))
-                {
-                    rankBase = response.json.ToDecoding<RankBase>();
-                    OnRefresh.SafeInvoke();
-                }
+                rankBase = response.json.ToDecoding<RankBase>();
+                OnRefresh.SafeInvoke();
             });
         }
 
@@ -64,14 +73,11 @@ namespace Vellatix.Duels
         /// </summary>
         public void ShowRankingGroup()
         {
-            GameServer.instance.RankingGroup(response =>
+            Ask(GameServer.instance.RankingGroup, response =>
             {
-                if (IsReply(response))
-                {
-                    rankingGroup = response.json.GetDecoding<RankingGroup>("group");
-                    Realtime.instance.SubscribeForGroupChanges(rankingGroup.id);
-                    GUIGame.instance.ShowRankingGroup(rankingGroup);
-                }
+                rankingGroup = response.json.GetDecoding<RankingGroup>("group");
+                Realtime.instance.SubscribeForGroupChanges(rankingGroup.id);
+                GUIGame.instance.ShowRankingGroup(rankingGroup);
             });
         }
 
@@ -81,13 +87,10 @@ namespace Vellatix.Duels
         /// </summary>
         private void RefreshGroup()
         {
-            GameServer.instance.RankingGroup(response =>
+            Ask(GameServer.instance.RankingGroup, response =>
             {
-                if (IsReply(response) && !response.isBusy)
-                {
-                    rankingGroup.Decode(response.json.GetChild<IDictionary<string, object>>("group"));
-                    OnRefresh.SafeInvoke();
-                }
+                rankingGroup.Decode(response.json.GetChild<IDictionary<string, object>>("group"));
+                OnRefresh.SafeInvoke();
             });
         }
     }

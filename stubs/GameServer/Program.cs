@@ -37,9 +37,9 @@ namespace GameServerStandIn {
             return listener;
         }
 
-        static void Reply(Server server, HttpListenerContext context) {
+        static async Task Reply(Server server, HttpListenerContext context) {
             if (context.Request.IsWebSocketRequest) {
-                server.Accept(context).Wait();
+                await server.Accept(context);
                 return;
             }
             JsonObject reply;
