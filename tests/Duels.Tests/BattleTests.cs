@@ -101,7 +101,7 @@ namespace Duels.Tests {
 			Assert.True(WaitFor(() => Program.Screen().Contains("VersusGUIView")));
 			var battle = (RankedBattle)StartBattle();
 			Assert.Equal(mmr + battle.mmrDelta, battle.mmrTotal);
-			Assert.True(WaitFor(() => Program.Screen().Contains("RankedFightWinGUIView")));
+			Assert.True(WaitFor(() => Program.Screen().Contains("RankedFightWinGUIView"), 30));
 			Assert.Contains("isWin=" + battle.isWin + ", mmrDelta=" + battle.mmrDelta, Program.Screen());
 
 			Program.Execute("call RankedFightWinGUIView CompleteBattle");

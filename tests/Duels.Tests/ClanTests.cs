@@ -79,6 +79,8 @@ namespace Duels.Tests {
 			CreateClan("Night Owls");
 			Program.Execute("type ClanGUIView _chatInputField Hello clan");
 			Program.Execute("call ClanGUIView Write");
+			// Written at once, the two lines would reach the server side by side, and the one it is busy for comes after.
+			Assert.True(WaitFor(() => clanScreen.messages.Count == 2));
 			Program.Execute("type ClanGUIView _chatInputField Second line");
 			Program.Execute("call ClanGUIView Write");
 			Assert.True(WaitFor(() => clanScreen.messages.Count == 3));

@@ -22,6 +22,10 @@ namespace Duels.Tests {
 		protected readonly int serverPort;
 
 		protected Scene() {
+			// The test's thread runs the frame loop, as the game's main thread does, but it is one of the thread pool's
+			// threads, at first as many as the cores: the pool keeps more ready for the stand-in server, the realtime
+			// links and the web requests of this process, which would otherwise wait for it to add them, slowly on a busy machine.
+			ThreadPool.SetMinThreads(16, 16);
 			EngineHost.Reset();
 			DB.Clear();
 			Application.platform = RuntimePlatform.Android;
