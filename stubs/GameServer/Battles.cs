@@ -30,10 +30,14 @@ namespace GameServerStandIn {
 
         JsonNode Battles => _catalogue["battles"];
 
-        // {"opponent": Character}: the opponent kept for the player, a new one when there is none or on reroll.
+        // {"opponent": Character}: the opponent kept for the player, a new one when there is none or on reroll, named
+        // otherwise than the one it replaces.
         JsonObject BattleOpponent(Player player, JsonObject body) {
             var state = _battleStates.GetOrCreateValue(player);
-            if (state.opponent == null || (bool?)body["reroll"] == true) state.opponent = NewOpponent(player.profile["character"]);
+            var current = (string)state.opponent?["name"];
+            if (state.opponent == null || (bool?)body["reroll"] == true) {
+                do state.opponent = NewOpponent(player.profile["character"]); while ((string)state.opponent["name"] == current);
+            }
             return new JsonObject { ["opponent"] = state.opponent.DeepClone() };
         }
 
