@@ -316,12 +316,6 @@ namespace Vellatix
                 var rewards = Reward.GetRewardDecodings(json, "rewards");
                 profile.CheckRankedReward(rewards);
                 RankingController.instance.Refresh();
-                // The rewards list shows nothing and never ends when empty.
-                if (rewards.Length == 0)
-                {
-                    SceneLoader.instance.LoadMenu();
-                    return;
-                }
                 RewardsController.instance.ShowRewardsList(rewards);
             });
         }

@@ -88,21 +88,20 @@ namespace Vellatix.Duels {
 		}
 
 		/// <summary>
-		/// Reports only falls in points. _masteries[m.info] throws for a mastery that was not in
-		/// the login snapshot.
+		/// Reports only rises in points, the mastery points spent on them. _masteries[m.info] throws for a
+		/// mastery that was not in the login snapshot.
 		/// </summary>
 		private void Profile_OnMasteriesVerified() {
 			App.instance.profile.masteries
 				.ForEach(m => {
 					if (m.points < _masteries[m.info]) {
 					} else if (m.points > _masteries[m.info]) {
-						// Snapshot minus current is negative here (for example 10 minus 15 gives
-						// -5), so the reported sink amount carries that sign.
-						OnMasterySinked(_masteries[m.info] - m.points, MasterySinkTypes.MasteryChanged, m.info.name);
+						// Current minus snapshot: 15 after 10 reports a sink of 5.
+						OnMasterySinked(m.points - _masteries[m.info], MasterySinkTypes.MasteryChanged, m.info.name);
 					}
 				});
 
-			// The snapshot is refreshed only after the comparison, so each drop is counted once.
+			// The snapshot is refreshed only after the comparison, so each rise is counted once.
 			App.instance.profile.masteries
 				.ForEach(m => _masteries.AddOrSet(m.info, m.points));
 		}

@@ -147,7 +147,7 @@ public class BattleCameraController : MonoBehaviour
 		}
 		else if (_playerX > _maxPlayerX)
 		{
-			if (_zoomDistance - Time.deltaTime * _zoomSpeed >= _minPlayerY)
+			if (_zoomDistance - Time.deltaTime * _zoomSpeed >= _minDistance)
 			{
 				_zoomDistance -= Time.deltaTime * _zoomSpeed;
 			}

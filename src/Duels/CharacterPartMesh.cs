@@ -28,7 +28,7 @@ namespace Vellatix.Duels
 
 		public override Material material
 		{
-			get { return this._mesh.sharedMaterial; }
+			get { return base.material != null ? base.material : this._mesh.sharedMaterial; }
 		}
 
 		public override Material[] materials

@@ -89,6 +89,7 @@ namespace Vellatix.Duels {
                 prefab = GameDefaults.instance.defaultCrate;
             }
             _crateView = ObjectUtils.Clone(prefab);
+            _currentInfo = info;
 
             if (_crateView == null)
             {

@@ -169,13 +169,9 @@ namespace Vellatix.Duels
 				else if (frame.GetComponentInChildren<RankBaseGUIView>())
 				{
 					_mainMenuTab = frameInfo;
-					// This handler is added again on every show and is never removed.
-					RankingController.OnRefresh += () => {
-						if (_selectedTabIndex != _frameInfos.FirstIndexOf(_mainMenuTab))
-						{
-							OnDataChanged();
-						}
-					};
+					// Added once per view, however often it is shown, and removed when the view is destroyed.
+					RankingController.OnRefresh -= RankingController_OnRefresh;
+					RankingController.OnRefresh += RankingController_OnRefresh;
 					// The ranking marker shows while another tab is open and the seen rank differs
 					// from the current place, or -1 when ranking is inactive.
 					SetTabCallback(frameInfo, () => _selectedTabIndex != _frameInfos.FirstIndexOf(_mainMenuTab) && Singleton<ProfileLocalData>.instance.rankSeen != ((!Singleton<RankingController>.instance.rankBase.isActive) ? (-1) : Singleton<RankingController>.instance.rankBase.place));
@@ -208,13 +204,26 @@ namespace Vellatix.Duels
 			onFinish.SafeInvoke();
 		}
 
+		private void RankingController_OnRefresh()
+		{
+			if (_selectedTabIndex != _frameInfos.FirstIndexOf(_mainMenuTab))
+			{
+				OnDataChanged();
+			}
+		}
+
+		private void OnDestroy()
+		{
+			RankingController.OnRefresh -= RankingController_OnRefresh;
+		}
+
 		/// <summary>
 		/// has new stuff callback
 		/// </summary>
 		private void SetTabCallback(GUIFrameInfo frameInfo, Func<bool> hasNewStuff)
 		{
-			// Adds the check to every tab view bound to this frame; calling it again on later
-			// shows adds it once more.
+			// Sets the check of every tab view bound to this frame; a later show replaces it with
+			// the check of its new frame.
 			foreach(var tab in tabs)
 			{
 				if (tab.frame == frameInfo)
@@ -224,7 +233,7 @@ namespace Vellatix.Duels
 					{
 						if (mainMenuTab.tab == tab)
 						{
-							mainMenuTab.checkNewStuff += hasNewStuff;
+							mainMenuTab.checkNewStuff = hasNewStuff;
 						}
 					}
 				}

@@ -63,7 +63,7 @@ namespace Vellatix.Duels
 
 	/// <summary>
 	/// Tracks context popups in the order they were enabled. CloseOpened hides only the oldest one
-	/// each call.
+	/// still open each call, dropping the closed and destroyed ones before it.
 	/// </summary>
 	public class ProfileActionContextManager : MonoBehaviour
 	{
@@ -71,6 +71,8 @@ namespace Vellatix.Duels
 
 		public static void CloseOpened()
 		{
+			while (opened.Count > 0 && (opened.Peek() == null || !opened.Peek().gameObject.activeSelf))
+				opened.Dequeue();
 			if (opened != null && opened.Count > 0)
                 opened.Dequeue().gameObject.SetActive(false);
 		}
@@ -251,11 +253,11 @@ namespace Vellatix.Duels
 		public string multiplierAfterString { get { return (container.after.multiplier * 100).ToString("#"); } }
 
 		/// <summary>
-		/// Unlike damageValue, this has no null guard, so a missing stat throws here.
+		/// As damageValue, 0 when the character lacks the affected stat.
 		/// </summary>
-		public int damageValueBefore { get { return Mechanics.RoundDamage(Singleton<App>.instance.profile.character.StatByInfo(container.before.affectedStat).value * container.before.multiplier); } }
+		public int damageValueBefore { get { return Mechanics.RoundDamage((Singleton<App>.instance.profile.character.StatByInfo(container.before.affectedStat)?.value ?? 0) * container.before.multiplier); } }
 
-		public int damageValueAfter { get { return Mechanics.RoundDamage(Singleton<App>.instance.profile.character.StatByInfo(container.after.affectedStat).value * container.after.multiplier); } }
+		public int damageValueAfter { get { return Mechanics.RoundDamage((Singleton<App>.instance.profile.character.StatByInfo(container.after.affectedStat)?.value ?? 0) * container.after.multiplier); } }
 
 		public string valueDescription { get { return container.before.info.type == BattleValueType.Offensive ? DamageTypeInfo.ByDamageType(container.before.damageType).title_temp + " damage" : "heal"; } }
 

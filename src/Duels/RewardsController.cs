@@ -106,8 +106,7 @@ namespace Vellatix.Duels
         private Action _currentCallback;
 
         /// <summary>
-        /// When the list is empty, the locker popup stays shown and nothing calls ClaimRewards, so
-        /// the callback never runs.
+        /// An empty list is claimed at once, which hides the locker popup and runs the callback.
         /// </summary>
         private void StartShowRewards(Action onShow)
         {
@@ -118,6 +117,7 @@ namespace Vellatix.Duels
 
             if (rewards.Count() == 0)
             {
+                ClaimRewards();
                 return;
             }
             // The queue is copied once, so changing the source later does not change what is

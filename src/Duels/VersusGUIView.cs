@@ -317,8 +317,7 @@ namespace Vellatix.Duels
 		}
 
 		/// <summary>
-		/// One comparison row. Progress is the value over maxValue, so a maxValue of 0 divides by
-		/// zero.
+		/// One comparison row. Progress is the value over maxValue, 0 when maxValue is 0.
 		/// </summary>
 		public class StatVersusWrapper<T> where T: DBItem
 		{
@@ -340,11 +339,11 @@ namespace Vellatix.Duels
 			}
 			public float progressPlayer
 			{
-				get { return playerValue / maxValue; }
+				get { return maxValue == 0 ? 0 : playerValue / maxValue; }
 			}
 			public float progressOpponent
 			{
-				get { return opponentValue / maxValue; }
+				get { return maxValue == 0 ? 0 : opponentValue / maxValue; }
 			}
 
 			public StatVersusWrapper(T statInfo, float playerValue, float opponentValue, float maxValue)

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
+using GameAnalyticsSDK;
 using Vellatix;
 using Vellatix.Duels;
 using Vellatix.Duels.Notices;
@@ -102,6 +104,9 @@ namespace Duels.Tests {
 			Assert.Equal((2, 30), (Action("Action_Slash").lvl, Action("Action_Slash").nextLvl));
 			Assert.Equal(2, Row("Action_Slash").lvl);
 			Assert.False(Shown<ProfileActionGUIPopupItemView>().Single().isUpgradable);
+			// Without the sword, the character has no Stat_Strength to deal damage with.
+			profile.character.parts.RemoveAll(p => p.statInfo.name == "Stat_Strength");
+			Assert.Equal((0, 0), (levelUp.damageValueBefore, levelUp.damageValueAfter));
 			levelUp.Skip();
 			Assert.False(Showing("ActionLevelUp"));
 		}
@@ -167,6 +172,7 @@ namespace Duels.Tests {
 				Assert.True(WaitFor(() => verified == 1));
 				Assert.Equal(1, masteryPoints);
 				Assert.Equal(3, profile.earnedMasteryPoints);
+				Assert.Contains("Resource Sink currency=MasteryPoint amount=2 itemType=MasteryChanged itemId=" + profile.masteries[0].info.name, GameAnalytics.recorded);
 
 				profile.masteries[1].points = 2;
 				App.instance.ChangeMasteries();
@@ -194,6 +200,19 @@ namespace Duels.Tests {
 			GUIGame.instance.CompareParts(part);
 			Assert.False(notice.HasNotices());
 			Assert.False(model.transform.Find("Badge").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void TheMainMenuShownAgainListensOnceForRankingRefreshes() {
+			LogIn();
+			GUIGame.instance.ShowMainMenu();
+			Assert.True(WaitFor(() => Shown<MainMenuGUIView>().Any(m => m.loaded)));
+			App.instance.ShowClans();
+			Assert.True(WaitFor(() => !Shown<MainMenuGUIView>().Any()));
+			GUIGame.instance.ShowMainMenu();
+			Assert.True(WaitFor(() => Shown<MainMenuGUIView>().Any(m => m.loaded)));
+			var onRefresh = (System.Action)typeof(RankingController).GetField("OnRefresh", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			Assert.Single(onRefresh.GetInvocationList(), d => d.Target is MainMenuGUIView);
 		}
 
 		[Fact]

@@ -90,6 +90,22 @@ namespace Duels.Tests {
 		}
 
 		[Fact]
+		public void VersusScreenShowsEachNewOpponentAndEmptyBarsWithoutResistances() {
+			LogInToMenu();
+			Program.Execute("call LootFightGUIView Fight");
+			Assert.True(WaitFor(() => Program.Screen().Contains("VersusGUIView")));
+			var versus = Popup<VersusGUIView>("Versus");
+			var opponent = versus.opponentCharacter;
+			versus.playerCharacter.parts.Concat(opponent.parts).ToList().ForEach(p => p.resistances.Clear());
+			Assert.All(versus.resistsList, w => Assert.Equal((0f, 0f), (w.progressPlayer, w.progressOpponent)));
+
+			GUIGame.instance.HideVersusScreen();
+			Program.Execute("call LootFightGUIView Fight");
+			Assert.True(WaitFor(() => Showing("Versus")));
+			Assert.NotSame(opponent, Popup<VersusGUIView>("Versus").opponentCharacter);
+		}
+
+		[Fact]
 		public void RankedBattleCompletesWithItsMmrChange() {
 			LogInToMenu();
 			Program.Execute("call RankBaseGUIView ShowRankingGroup");

@@ -34,6 +34,22 @@ namespace Duels.Tests {
 		}
 
 		[Fact]
+		public void ARewardsListShowsEachRewardInTurnAndAnEmptyOneIsClaimedAtOnce() {
+			LogIn();
+			var claimed = false;
+			RewardsController.instance.ShowRewardsList(new Reward[0], () => claimed = true);
+			Assert.True(claimed);
+			Assert.True(WaitFor(() => !Showing("Locker")));
+
+			RewardsController.instance.ShowRewardsList(Reward.GetRewardDecodings(new Hash { { "rewards", new object[] {
+				new Hash { { "type", "CharacterPart" }, { "reward", Helmet(1) } }, new Hash { { "type", "Key" }, { "reward", 2L } } } } }, "rewards"));
+			Assert.True(WaitFor(() => Program.Screen().Contains("isPart=True")));
+			Program.Execute("call RewardGUIView Take");
+			Assert.True(WaitFor(() => Program.Screen().Contains("isKeys=True")));
+			Assert.Contains("isPart=False", Program.Screen());
+		}
+
+		[Fact]
 		public void TooFewKeysOpenTheShopInsteadOfTheCrate() {
 			LogIn();
 			SyncController.instance.UpdateValues(new Hash { { "Key@Value", 0L } });

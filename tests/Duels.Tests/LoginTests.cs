@@ -55,10 +55,11 @@ namespace Duels.Tests {
 		[Fact]
 		public void KeyTimerAddsAKeyWhenItRunsOut() {
 			LogIn();
-			var now = DateTime.UtcNow;
+			// The server's clock, an hour ahead of the device's: the key is due in 2 seconds all the same.
+			var now = DateTime.UtcNow.AddHours(1);
 			SyncController.instance.UpdateValues(new Hash {
 				{ "Key@Value", 2L }, { "Key@Max", 5L }, { "Key@Period", 600L },
-				{ "Key@Current", now.ToString("o") }, { "Key@Expired", now.AddSeconds(2.5).ToString("o") } });
+				{ "Key@Current", now.ToString("o") }, { "Key@Expired", now.AddSeconds(2).ToString("o") } });
 			EngineHost.RunSeconds(1);
 			Assert.Equal(2, _keys.value);
 			EngineHost.RunSeconds(2);
