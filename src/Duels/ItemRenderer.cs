@@ -99,16 +99,13 @@ namespace Vellatix.Duels
 				this._working = true;
 				Clear();
 				var request = this._requests.Dequeue();
-				// The temporary texture is taken before the null check below, so a null item
-				// leaves it unreleased.
 				var rt = CreateRenderTexture(request);
 
 				if (request.item == null)
 				{
-					// A null item ends the whole coroutine, not just this request. _working stays
-					// true, the camera and light keep their state, and later requests never start
-					// a new worker.
-					yield break;
+					// A null item skips only this request; its temporary texture goes back at once.
+					ReleaseTexture(rt);
+					continue;
 				}
 
 				// A cache hit is shown at once, but the item is still rendered and onRendered may
@@ -170,7 +167,7 @@ namespace Vellatix.Duels
 			cameraImage.Apply(false);
 			if (request.image)
 			{
-				SetTexture(request.image, cameraImage, request.onRendered);
+				SetTexture(request.image, cameraImage, null);
 			}
 		}
 

@@ -113,6 +113,30 @@ namespace Duels.Tests {
 			Assert.DoesNotContain("No keys", Program.Screen());
 		}
 
+		public class IconRenderer : Vellatix.Duels.ItemRenderer<IconRenderer> {
+			public void Draw(UnityEngine.UI.RawImage image, object item, Action onRendered) { MakeTexture(image, item, onRendered); }
+			protected override void PlaceItem(object item) { }
+			protected override void Clear() { }
+			protected override IconRenderer GetThis() { return this; }
+		}
+
+		[Fact]
+		public void ItemRendererSkipsANullItemAndCallsBackOncePerRender() {
+			var root = new GameObject("Renderer");
+			root.SetActive(false);
+			var renderer = root.AddComponent<IconRenderer>();
+			Set(renderer, "_camera", root.AddComponent<Camera>());
+			Set(renderer, "light", root.AddComponent<Light>());
+			root.SetActive(true);
+			var image = new GameObject("Icon").AddComponent<UnityEngine.UI.RawImage>();
+			var rendered = 0;
+			renderer.Draw(image, null, null);
+			renderer.Draw(image, "Sword_Wooden", () => rendered++);
+			EngineHost.RunSeconds(1);
+			Assert.Equal(1, rendered);
+			Assert.NotNull(image.texture);
+		}
+
 		public class Score : ItemModel {
 			public float score => GetItem<float[]>()[0];
 			public event Action<int> fired;
