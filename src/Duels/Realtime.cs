@@ -110,9 +110,7 @@ namespace Vellatix.Duels
             // Handlers are registered on every Connect call, so calling Connect twice registers
             // each handler twice.
             sio.On("open", OnConnectionOpen);
-            // Close routes to OnConnectionStateChange, which leaves isOpen true; isConnected then
-            // relies on the socket's own IsConnected.
-            sio.On("close", OnConnectionStateChange);
+            sio.On("close", OnConnectionClose);
             sio.On("error", OnConnectionStateChange);
             sio.On("msg", OnClanMsgHandler);
             sio.On("sysmsg", OnClanJoinLeaveHandler);
@@ -163,7 +161,7 @@ namespace Vellatix.Duels
             // re-queues the rest instead of losing it.
             if (_deferredEmmits.Count > 0)
             {
-                while (_deferredEmmits.Count != 0)
+                for (var count = _deferredEmmits.Count; count != 0; count--)
                 {
                     Emit(_deferredEmmits.Dequeue());
                 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json.Nodes;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 using Vellatix;
@@ -93,6 +94,20 @@ namespace Duels.Tests {
 			WaitFor(() => false, 1);
 			Assert.Equal(3, clanScreen.messages.Count);
 			Assert.Equal(2, Post("/clan", new JsonObject { ["id"] = profile.id })["clan"]["msgs"].AsArray().Count);
+		}
+
+		[Fact]
+		public void AnOpenHandledAfterTheLinkDroppedAgainReturns() {
+			Program.CreateScene();
+			Assert.True(WaitFor(() => profile != null));
+			// The link is opening; the group is joined once it is open.
+			Realtime.instance.SubscribeForGroupChanges("group");
+			Assert.True(SpinWait.SpinUntil(() => Realtime.instance.sio.IsConnected, 10000));
+			server.Close();
+			Assert.True(SpinWait.SpinUntil(() => !Realtime.instance.sio.IsConnected, 10000));
+			// The open is handled now, with the link down again: the join waits for the next open.
+			Assert.True(Task.Run(EngineHost.RunFrame).Wait(5000));
+			Assert.False(Realtime.instance.isConnected);
 		}
 
 		[Fact]
