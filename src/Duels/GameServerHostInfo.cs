@@ -11,10 +11,9 @@ namespace Vellatix.Duels
         [SerializeField] int _managementPort = 8008;
         
         /// <summary>
-        /// Port 80 is left out of the URL and a "/" is appended instead; e.g. host "h", port 8080
-        /// gives "h:8080".
+        /// Port 80 is left out of the URL; e.g. host "h", port 8080 gives "h:8080", port 80 gives "h".
         /// </summary>
-        public string host { get { return _host + (_port != 80 ? ":" + _port : "/"); } }
+        public string host { get { return _host + (_port != 80 ? ":" + _port : ""); } }
         public string managementHost { get { return _host + ":" + _managementPort; } }
     }
 }

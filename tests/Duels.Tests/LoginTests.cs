@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Vellatix;
 using Vellatix.Duels;
@@ -41,6 +42,22 @@ namespace Duels.Tests {
 			Program.CreateScene();
 			Assert.True(WaitFor(() => Program.Screen().Contains("ErrorOverlay")));
 			Assert.Null(App.instance.profile);
+		}
+
+		[Fact]
+		public void OnPortEightyARouteFollowsTheHostWithOneSlash() {
+			var info = DB.GetItem<GameServerHostInfo>();
+			typeof(GameServerHostInfo).GetField("_host", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(info, "http://127.0.0.1:" + serverPort);
+			typeof(GameServerHostInfo).GetField("_port", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(info, 80);
+			var log = EngineHost.log;
+			var lines = new List<string>();
+			EngineHost.log = lines.Add;
+			try {
+				LogIn();
+			} finally {
+				EngineHost.log = log;
+			}
+			Assert.Contains(lines, l => l.StartsWith($"request: http://127.0.0.1:{serverPort}/general/login\r\n"));
 		}
 
 		[Fact]
