@@ -36,8 +36,7 @@ namespace Vellatix.Duels
         {
             StopAllCoroutines();
             Refresh();
-            // The loop calls Refresh again right away on its first pass, so a login sends two
-            // requests back to back.
+            // The loop's first pass is skipped while that request is out.
             StartCoroutine(nameof(C_Refresh));
         }
 
@@ -45,6 +44,7 @@ namespace Vellatix.Duels
 
         private void Refresh()
         {
+            _isRefreshing = true;
             App.instance.GetClan(SetRankingGroup);
         }
 
