@@ -34,6 +34,10 @@ namespace Vellatix
 				return false;
 			}
 			this._state = this._animation[this._clip.name];
+			if (this._state == null)
+			{
+				return false;
+			}
 			// Speed 0 stops the clip from advancing by itself, so only SetProgress moves it.
 			this._state.speed = 0f;
 			return true;

@@ -81,7 +81,7 @@ namespace Vellatix
 		{
 			this.CheckInitialization();
 			// Clears any running loop so two coroutines never drive the same effect.
-			base.StopAllCoroutines();
+			this.StopEffect();
 			switch (this.playMode)
 			{
 			case GUIEffectPlayer.PlayMode.Once:

@@ -57,6 +57,8 @@ namespace Vellatix
 
         private bool _hasAppearanceComponents;
 
+        private Coroutine _appearanceWait;
+
         /// <summary>
         /// Shown state.
         /// </summary>
@@ -124,6 +126,11 @@ namespace Vellatix
 
         private void ChangeAppearance(bool show, bool immediate, Action onFinish)
         {
+            if (this._appearanceWait != null)
+            {
+                this.StopCoroutine(this._appearanceWait);
+            }
+
             this._appearanceComponents.ForEach(i =>
             {
                 if (show)
@@ -147,7 +154,7 @@ namespace Vellatix
             {
                 // Otherwise the form stays in Showing or Hiding until every component reports
                 // ready.
-                this.WaitWhile(i => this._appearanceComponents.Any(j => !j.isReady), onFinish);
+                this._appearanceWait = this.WaitWhile(i => this._appearanceComponents.Any(j => !j.isReady), onFinish);
             }
         }
 

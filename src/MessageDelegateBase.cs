@@ -264,6 +264,7 @@ namespace Vellatix
 					else
 					{
 						yield return typeof(System.Func<>).MakeGenericType(returnType);
+						yield return GetConverterType(parameters, returnType);
 					}
 				}
 			}

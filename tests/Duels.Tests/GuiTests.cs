@@ -91,6 +91,33 @@ namespace Duels.Tests {
 		}
 
 		[Fact]
+		public void ShowingAgainDuringAHideLeavesTheFormShown() {
+			var warning = DB.GetItem<GUIPopupInfo>("Warning");
+			_popups.Show(warning);
+			Assert.True(EngineHost.RunUntil(() => _popups.GetState(warning) == GUILayerFormState.Ready, 1));
+			var form = UnityEngine.Object.FindObjectOfType<Vellatix.Duels.WarningGUIView>().GetComponent<GUIForm>();
+			_popups.Hide(warning);
+			EngineHost.RunFrames(2);
+			_popups.Show(warning, ShowOptions.Immediate);
+			EngineHost.RunSeconds(1);
+			Assert.Equal(GUILayerFormState.Ready, _popups.GetState(warning));
+			Assert.True(form.showed);
+		}
+
+		[Fact]
+		public void LoopingEffectPlayedAgainKeepsLooping() {
+			var target = new GameObject("Pulse");
+			var effect = target.AddComponent<GUIEffectScaling>();
+			var player = target.AddComponent<GUIEffectPlayer>();
+			player.playMode = GUIEffectPlayer.PlayMode.Loop;
+			player.PlayEffect();
+			EngineHost.RunFrames(3);
+			player.PlayEffect();
+			EngineHost.RunSeconds(0.3f);
+			Assert.True(EngineHost.RunUntil(() => effect.progress < 0.5f, 0.3f));
+		}
+
+		[Fact]
 		public void GameCountsOverlayShowsAndWarningsRunTheirCallbacks() {
 			var connecting = DB.GetItem<GUIPopupInfo>("Connecting");
 			Vellatix.Duels.GUIGame.instance.ShowConnectingPopup();
@@ -156,6 +183,12 @@ namespace Duels.Tests {
 			translator.enabled = false;
 			model.Fire(2);
 			Assert.Equal(1, model.pings);
+
+			// A value-type return is boxed by the converter, so ahead-of-time builds must be told of it.
+			var id = new MessageDelegate();
+			Set(id, "_target", model);
+			Set(id, "_methodName", "GetInstanceID");
+			Assert.Contains(typeof(MessageDelegateBase.DelegateConverter<int>), id.GetGenericRuntimeTypes());
 		}
 	}
 }
