@@ -14,7 +14,7 @@ public class ScrollTexture : MonoBehaviour
 
 	// The index of the material you want to process. Necessary for meshes with more than 1 material.
 	[SerializeField]
-	private int MaterialIndex = 1;
+	private int MaterialIndex = 0;
 
 	/// <summary>
 	/// With _useDelay on, scrolling pauses for _delaySeconds each time the offset has moved by
@@ -56,7 +56,7 @@ public class ScrollTexture : MonoBehaviour
 			// period counts from the first offset.
 			Vector2 currentOffset = GetComponent<Renderer>().materials[MaterialIndex].GetTextureOffset(shaderTextureProp);
 			Vector2 changedTexture = currentOffset - _prevOffset;
-			if (!_pause &&
+			if (_useDelay && !_pause &&
 				changedTexture.x >= _uvPeriod.x && changedTexture.y >= _uvPeriod.y)
 			{
 				_pause = true;
@@ -71,7 +71,7 @@ public class ScrollTexture : MonoBehaviour
 				_startTime = Time.time;
 				_pause = false;
 			}
-			// Without the delay option, the pause flag is still set but scrolling never stops.
+			// Without the delay option, the pause flag is never set and scrolling never stops.
 			if (!_useDelay || !_pause)
 			{
 				uvOffset += (uvAnimationRate * Time.deltaTime);

@@ -5,7 +5,7 @@ using Vellatix;
 using Xunit;
 
 namespace Duels.Tests {
-	/// <summary>Sound effects: the mute switch, the queue of pooled sources and the one listener.</summary>
+	/// <summary>Sound effects: the mute switch, the queue of pooled sources and the one listener; and the scrolling texture.</summary>
 	public class SoundTests : Scene {
 		/// <summary>A new process starts without the mute read from PlayerPrefs; the engine stand-in cannot clear a game static.</summary>
 		private static void NewProcess() {
@@ -50,6 +50,16 @@ namespace Duels.Tests {
 
 			Sfx.mute = true;
 			Assert.True(sources.GetChild(0).GetComponent<AudioSource>().mute);
+		}
+
+		[Fact]
+		public void TextureKeepsScrollingWithoutTheDelay() {
+			var mesh = new GameObject("Water");
+			var material = new Material();
+			mesh.AddComponent<MeshRenderer>().materials = new[] { material };
+			mesh.AddComponent<ScrollTexture>();
+			EngineHost.RunSeconds(1);
+			Assert.True(material.GetTextureOffset("_MainTex").x > 0.5f);
 		}
 
 		[Fact]
