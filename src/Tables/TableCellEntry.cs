@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Vellatix.Tables
 {
@@ -16,9 +17,9 @@ namespace Vellatix.Tables
             _value = value;
             this.column = column;
             this.row = row;
-            // double.TryParse uses the current culture, so the decimal separator follows the
-            // device locale.
-            _isNumericValue = double.TryParse(value, out _numericValue);
+            // Parsed with the invariant culture, so the table's dot decimals read the same whatever
+            // the device locale.
+            _isNumericValue = double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _numericValue);
             // Numbers are true only when above zero; other text is parsed as "true" or "false",
             // and anything else is false.
             if (_isNumericValue)

@@ -84,7 +84,7 @@ namespace Vellatix.Tables
         {
             return PrintUtils.PrintAll(ArrayUtils.Range(rowsCount),
                                        r => PrintUtils.PrintAll(ArrayUtils.Range(colsCount),
-                                                                c => this[c, r].stringValue),
+                                                                c => this[c, r]?.stringValue),
                                        "\n");
         }
 

@@ -88,6 +88,22 @@ namespace Duels.Tests {
 		}
 
 		[Fact]
+		public void TableCellsReadDotDecimalsOnAnyLocaleAndEmptyCellsPrint() {
+			var culture = System.Globalization.CultureInfo.CurrentCulture;
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try {
+				var cell = new TableCellEntry(0, 0, "2.5");
+				Assert.Equal(2.5, cell.doubleValue);
+				Assert.Equal(2, cell.int32Value);
+			} finally {
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+			}
+			var cells = new TableCellEntry[2, 1];
+			cells[0, 0] = new TableCellEntry(0, 0, "id");
+			Assert.Equal("id, null", new TableData(null, cells, 2, 1).PrintTable().ToString());
+		}
+
+		[Fact]
 		public void ResourceRequestsImmediateAndAsync() {
 			var immediate = new LoadResourceRequest<DBLoader>(DBLoader.LoaderPath, true);
 			immediate.Start();
