@@ -18,8 +18,8 @@ namespace Vellatix.Duels
                 return true;
             }
 
-            // Throws if json is null and there is no exception, as with errors built by
-            // CreateError.
+            // Every error built by CreateError carries an exception, so json is read only for parsed
+            // replies.
             return response.json.ContainsKey("error") && ShowError(response.json);
         }
 

@@ -78,8 +78,6 @@ namespace GameServerStandIn {
         }
 
         public JsonObject Handle(string method, string path, JsonObject body) {
-            // GameServerHostInfo with port 80 ends the host in "/", so routes arrive as "//route".
-            path = "/" + path.TrimStart('/');
             if (method != "POST" || body == null) return Error("Expected a POST with a JSON object body");
             if (!_routes.TryGetValue(path, out var route)) return Error("Unknown route " + path);
 
