@@ -105,7 +105,7 @@ namespace Duels.Tests {
 		}
 
 		[Fact]
-		public void LoopingEffectPlayedAgainKeepsLooping() {
+		public void LoopingEffectPlayedAgainKeepsLoopingAndAGlobalPingPongSpansItsTime() {
 			var target = new GameObject("Pulse");
 			var effect = target.AddComponent<GUIEffectScaling>();
 			var player = target.AddComponent<GUIEffectPlayer>();
@@ -115,6 +115,13 @@ namespace Duels.Tests {
 			player.PlayEffect();
 			EngineHost.RunSeconds(0.3f);
 			Assert.True(EngineHost.RunUntil(() => effect.progress < 0.5f, 0.3f));
+
+			// With the effect's default 0.25 s, the progress rises and falls over 0.5 s: about 0.5 on average.
+			player.playMode = GUIEffectPlayer.PlayMode.PingPongGlobal;
+			player.PlayEffect();
+			var samples = new System.Collections.Generic.List<float>();
+			EngineHost.RunUntil(() => { samples.Add(effect.progress); return false; }, 0.5f);
+			Assert.InRange(samples.Average(), 0.4f, 0.6f);
 		}
 
 		[Fact]
