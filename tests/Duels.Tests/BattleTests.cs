@@ -26,6 +26,13 @@ namespace Duels.Tests {
 			return fighter.animatorTransform.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
 		}
 
+		/// <summary>Finds a loot opponent, whose versus screen shows.</summary>
+		private static VersusGUIView ShowLootVersus() {
+			Program.Execute("call LootFightGUIView Fight");
+			Assert.True(WaitFor(() => Showing("Versus")));
+			return Popup<VersusGUIView>("Versus");
+		}
+
 		/// <summary>Starts the battle of the versus screen.</summary>
 		private static BaseBattle StartBattle() {
 			Program.Execute("call VersusGUIView StartBattle");
@@ -75,9 +82,7 @@ namespace Duels.Tests {
 		[Fact]
 		public void RerollGivesANewOpponentOnlyForAWatchedVideo() {
 			LogInToMenu();
-			Program.Execute("call LootFightGUIView Fight");
-			Assert.True(WaitFor(() => Program.Screen().Contains("VersusGUIView")));
-			var versus = Popup<VersusGUIView>("Versus");
+			var versus = ShowLootVersus();
 			var opponent = versus.opponentCharacter;
 			RewardBasedVideoAd.Instance.watched = false;
 			Program.Execute("call VersusGUIView RerollCharacter");
@@ -92,17 +97,13 @@ namespace Duels.Tests {
 		[Fact]
 		public void VersusScreenShowsEachNewOpponentAndEmptyBarsWithoutResistances() {
 			LogInToMenu();
-			Program.Execute("call LootFightGUIView Fight");
-			Assert.True(WaitFor(() => Program.Screen().Contains("VersusGUIView")));
-			var versus = Popup<VersusGUIView>("Versus");
+			var versus = ShowLootVersus();
 			var opponent = versus.opponentCharacter;
 			versus.playerCharacter.parts.Concat(opponent.parts).ToList().ForEach(p => p.resistances.Clear());
 			Assert.All(versus.resistsList, w => Assert.Equal((0f, 0f), (w.progressPlayer, w.progressOpponent)));
 
 			GUIGame.instance.HideVersusScreen();
-			Program.Execute("call LootFightGUIView Fight");
-			Assert.True(WaitFor(() => Showing("Versus")));
-			Assert.NotSame(opponent, Popup<VersusGUIView>("Versus").opponentCharacter);
+			Assert.NotSame(opponent, ShowLootVersus().opponentCharacter);
 		}
 
 		[Fact]
