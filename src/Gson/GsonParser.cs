@@ -180,13 +180,13 @@ namespace Vellatix.Gson
 
             void EatWhitespace()
             {                
-                while (HaveWhitspace(_currentToken))
+                while (HaveWhitespace(_currentToken))
                 {
                     ReadNextToken(false);
                 }
             }
 
-            static bool HaveWhitspace(TOKEN token)
+            static bool HaveWhitespace(TOKEN token)
             {
                 return token == TOKEN.NONE || token == TOKEN.WHITE_SPACE;
             }
