@@ -12,7 +12,7 @@ namespace Vellatix.Json {
             }
         }
 
-        public delegate bool TryGetDelegate<T>(IDictionary<string, object> jsonObject, string key, out T value, T defualtValue);
+        public delegate bool TryGetDelegate<T>(IDictionary<string, object> jsonObject, string key, out T value, T defaultValue);
 
         public static bool TryGet<T>(this IDictionary<string, object> jsonObject, TryConvertFromJsonFormat<T> format, string key, out T value) {
             jsonObject.CheckJsonObject();
