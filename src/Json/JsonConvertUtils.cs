@@ -62,12 +62,12 @@ namespace Vellatix.Json {
 		/// Copiing data from JsonObject to other JsonObject
 		/// Arrays will be copyed!
 		/// </summary>
-		public static void MergeFrom<TJsonObject>(this TJsonObject jsonObejct, IDictionary<string, object> source)
+		public static void MergeFrom<TJsonObject>(this TJsonObject jsonObject, IDictionary<string, object> source)
 			where TJsonObject : IDictionary<string, object>, new() {
 			foreach (var kvp in source) {
 				// Keys present in source overwrite whole values, with no nested merge. Keys found
 				// only in the target are kept.
-				jsonObejct.AddOrSet(kvp.Key, CopyValue<TJsonObject>(kvp.Value));
+				jsonObject.AddOrSet(kvp.Key, CopyValue<TJsonObject>(kvp.Value));
 			}
 		}
 	}
