@@ -87,16 +87,16 @@ namespace Vellatix.Json {
 
 	public static class JsonUtils {
 		public static IDictionary<string, object> ToJsonObject(this IJsonCoding coding) {
-			var queryExample = new Hash();
-			coding.Encode(queryExample);
-			return queryExample;
+			var jsonObject = new Hash();
+			coding.Encode(jsonObject);
+			return jsonObject;
 		}
 
 		public static string ToString(this IDictionary<string, object> jsonObject, bool formatted) {
 			var result = MiniJSON.Serialize(jsonObject);
 			if (formatted) {
-				var formater = new JsonFormatter(result);
-				result = formater.Format();
+				var formatter = new JsonFormatter(result);
+				result = formatter.Format();
 			}
 
 			return result;
@@ -113,8 +113,8 @@ namespace Vellatix.Json {
 
 			var result = new PrintUtils.PrintQuery(() => {
 				var rawText = jsonQuery.ToString();
-				var formater = new JsonFormatter(rawText);
-				return formater.Format();
+				var formatter = new JsonFormatter(rawText);
+				return formatter.Format();
 			});
 			return result; 
 		}
