@@ -111,12 +111,11 @@ namespace Vellatix.Json {
 				return jsonQuery;
 			}
 
-			var result = new PrintUtils.PrintQuery(() => {
+			return new PrintUtils.PrintQuery(() => {
 				var rawText = jsonQuery.ToString();
 				var formatter = new JsonFormatter(rawText);
 				return formatter.Format();
 			});
-			return result; 
 		}
 	} 
 }

@@ -60,11 +60,9 @@ namespace Vellatix.Json {
             jsonObject.CheckJsonObject();
 
             // defaultValue when the key is missing or the conversion fails.
-            var result = !jsonObject.TryGetValue(key, out var jsonValue) || !format(jsonValue, out var value) ?
+            return !jsonObject.TryGetValue(key, out var jsonValue) || !format(jsonValue, out var value) ?
                 defaultValue :
                 value;
-
-            return result;
         }
 
         public static T GetValue<T>(this IDictionary<string, object> jsonObject, TryGetDelegate<T> tryGet, string key, T defaultValue = default) {
