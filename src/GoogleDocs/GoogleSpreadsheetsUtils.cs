@@ -36,14 +36,12 @@ namespace Vellatix.GoogleDocs
                 var l = lines[i];
                 for (var k = 0; k < l.Count; k++)
                 {
-                    var c = new TableCellEntry(k, i, l[k]);
-                    cells[k, i] = c;
+                    cells[k, i] = new TableCellEntry(k, i, l[k]);
                 }
                 // Fills missing trailing cells with empty entries so no slot stays null.
                 for (var k = l.Count; k < cCount; k++)
                 {
-                    var c = new TableCellEntry(k, i, string.Empty);
-                    cells[k, i] = c;
+                    cells[k, i] = new TableCellEntry(k, i, string.Empty);
                 }
             }
             return new PageData
