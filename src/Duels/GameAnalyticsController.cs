@@ -15,7 +15,7 @@ namespace Vellatix.Duels {
 
 			// Sets up a persistent copy of the configured GameAnalytics object, with the source's
 			// name, before the SDK is initialised.
-			GameAnalytics copyOfGameAnalytics = (GameAnalytics) _gameAnalyticsSrc.Clone();
+			GameAnalytics copyOfGameAnalytics = _gameAnalyticsSrc.Clone();
 			copyOfGameAnalytics.name = _gameAnalyticsSrc.name;
 			DontDestroyOnLoad(copyOfGameAnalytics);
 			GameAnalytics.Initialize();
@@ -31,7 +31,6 @@ namespace Vellatix.Duels {
 			Reward reward = rewards
 				.First();
 			if (reward is KeyReward) {
-				KeyReward keyReward = reward as KeyReward;
 				NewBusinessEvent(product, 1, "Keys", "PurchaseKeys");
 			}
 		}
