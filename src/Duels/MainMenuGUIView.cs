@@ -28,7 +28,7 @@ namespace Vellatix.Duels
 		/// When true, the next drag end is swallowed instead of refreshing the view.
 		/// </summary>
 		private bool _fromMe = true;
-		private GUIFrameInfo _mainMenuTab;
+		private GUIFrameInfo _rankingFrameInfo;
 		private bool _creatingTabs = true;
 
 		public MainMenuTab[] tabs
@@ -168,13 +168,13 @@ namespace Vellatix.Duels
 				}
 				else if (frame.GetComponentInChildren<RankBaseGUIView>())
 				{
-					_mainMenuTab = frameInfo;
+					_rankingFrameInfo = frameInfo;
 					// Added once per view, however often it is shown, and removed when the view is destroyed.
 					RankingController.OnRefresh -= RankingController_OnRefresh;
 					RankingController.OnRefresh += RankingController_OnRefresh;
 					// The ranking marker shows while another tab is open and the seen rank differs
 					// from the current place, or -1 when ranking is inactive.
-					SetTabCallback(frameInfo, () => _selectedTabIndex != _frameInfos.FirstIndexOf(_mainMenuTab) && Singleton<ProfileLocalData>.instance.rankSeen != ((!Singleton<RankingController>.instance.rankBase.isActive) ? (-1) : Singleton<RankingController>.instance.rankBase.place));
+					SetTabCallback(frameInfo, () => _selectedTabIndex != _frameInfos.FirstIndexOf(_rankingFrameInfo) && Singleton<ProfileLocalData>.instance.rankSeen != ((!Singleton<RankingController>.instance.rankBase.isActive) ? (-1) : Singleton<RankingController>.instance.rankBase.place));
 				}
 			}
 
@@ -206,7 +206,7 @@ namespace Vellatix.Duels
 
 		private void RankingController_OnRefresh()
 		{
-			if (_selectedTabIndex != _frameInfos.FirstIndexOf(_mainMenuTab))
+			if (_selectedTabIndex != _frameInfos.FirstIndexOf(_rankingFrameInfo))
 			{
 				OnDataChanged();
 			}
@@ -229,11 +229,11 @@ namespace Vellatix.Duels
 				if (tab.frame == frameInfo)
 				{
 					var mainMenuTabViews = GetComponentsInChildren<MainMenuTabGUIView>();
-					foreach(var mainMenuTab in mainMenuTabViews)
+					foreach(var mainMenuTabView in mainMenuTabViews)
 					{
-						if (mainMenuTab.tab == tab)
+						if (mainMenuTabView.tab == tab)
 						{
-							mainMenuTab.checkNewStuff = hasNewStuff;
+							mainMenuTabView.checkNewStuff = hasNewStuff;
 						}
 					}
 				}
@@ -249,7 +249,7 @@ namespace Vellatix.Duels
 		{
 			// Entering or leaving the ranking tab records the current rank as seen, which clears
 			// its marker.
-			if (_selectedTabIndex == _frameInfos.FirstIndexOf(_mainMenuTab) || newSelectedTabIndex == _frameInfos.FirstIndexOf(_mainMenuTab))
+			if (_selectedTabIndex == _frameInfos.FirstIndexOf(_rankingFrameInfo) || newSelectedTabIndex == _frameInfos.FirstIndexOf(_rankingFrameInfo))
 			{
 				Singleton<ProfileLocalData>.instance.rankSeen = ((!Singleton<RankingController>.instance.rankBase.isActive) ? (-1) : Singleton<RankingController>.instance.rankBase.place);
 			}
