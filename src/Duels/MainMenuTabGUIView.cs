@@ -72,10 +72,10 @@ namespace Vellatix.Duels
 		public bool hasNext
 		{
 			get {
-				var gridLayout = GetComponentInParent<GUIList>();
+				var list = GetComponentInParent<GUIList>();
 				// True unless this item is the last in its parent list; false when there is no
 				// list.
-				return _listItem != null && gridLayout != null && _listItem.index < gridLayout.currentListItems.Count - 1;
+				return _listItem != null && list != null && _listItem.index < list.currentListItems.Count - 1;
 			}
 		}
 
