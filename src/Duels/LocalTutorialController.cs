@@ -158,29 +158,29 @@ namespace Vellatix.Duels
             if (frame == null)
                 return null;
 
-            LocalFrameTutorial frameTutorialInfo = _localFrameTutorials.Where(t => t.info.formForCheck == frame).FirstOrDefault();
+            LocalFrameTutorial frameTutorial = _localFrameTutorials.Where(t => t.info.formForCheck == frame).FirstOrDefault();
 
-            if (frameTutorialInfo == null)
+            if (frameTutorial == null)
             {
                 LocalTutorialFrameInfo frameInfo = DB.GetItems<LocalTutorialFrameInfo>().Where(t => t.formForCheck == frame).FirstOrDefault();
 
                 if (frameInfo != null)
                 {
-                    frameTutorialInfo = new LocalFrameTutorial(frameInfo);
+                    frameTutorial = new LocalFrameTutorial(frameInfo);
                     // Added in memory only; it is written out on the next Save.
-                    _localFrameTutorials.Add(frameTutorialInfo);
+                    _localFrameTutorials.Add(frameTutorial);
                 }
                 else
                     return null;
             }
 
-            if (frameTutorialInfo == null || checkCompleted && frameTutorialInfo.isCompleted)
+            if (frameTutorial == null || checkCompleted && frameTutorial.isCompleted)
                 return null;
 
             // Remembers the last frame looked up, even when only queried.
-            _tutorialInfo = frameTutorialInfo.info;
+            _tutorialInfo = frameTutorial.info;
 
-            return frameTutorialInfo;
+            return frameTutorial;
         }
 
         /// <summary>
@@ -190,14 +190,14 @@ namespace Vellatix.Duels
         {
             GUIFormInfo frame = GetGUIFormByStep(step);
 
-            LocalFrameTutorial frameInfo = CheckFrameTutorial(frame);
+            LocalFrameTutorial frameTutorial = CheckFrameTutorial(frame);
 
-            if (frameInfo != null)
+            if (frameTutorial != null)
             {
                 // Skips marking when IsCompleted already holds, including after the whole tutorial
                 // was finished.
                 if (step != null && !step.IsCompleted())
-                    frameInfo.CompleteStep(step);
+                    frameTutorial.CompleteStep(step);
 
                 Save();
 
@@ -210,12 +210,12 @@ namespace Vellatix.Duels
             GUIFormInfo frame = GetGUIFormByStep(step);
 
             // Completion is not checked, so steps of a finished frame can still be reset.
-            LocalFrameTutorial frameInfo = CheckFrameTutorialAndCompelted(frame, false);
+            LocalFrameTutorial frameTutorial = CheckFrameTutorialAndCompelted(frame, false);
 
-            if (frameInfo != null)
+            if (frameTutorial != null)
             {
                 if (step != null)
-                    frameInfo.ResetStep(step);
+                    frameTutorial.ResetStep(step);
 
                 Save();
 
@@ -245,9 +245,9 @@ namespace Vellatix.Duels
         /// </summary>
         public bool IsStepCompleted(LocalTutorialFrameBaseStepInfo stepInfo)
         {
-            LocalFrameTutorial frameInfo = CheckFrameTutorialAndCompelted(GetGUIFormByStep(stepInfo), false);
+            LocalFrameTutorial frameTutorial = CheckFrameTutorialAndCompelted(GetGUIFormByStep(stepInfo), false);
 
-            return frameInfo == null ? true : frameInfo.IsStepCompleted(stepInfo);
+            return frameTutorial == null ? true : frameTutorial.IsStepCompleted(stepInfo);
         }
 
         /// <summary>
