@@ -14,11 +14,10 @@ namespace Vellatix {
 	public class DB {
 		private static readonly List<RawDBItem> _items = new List<RawDBItem>(); 
 		/// <summary>
-		/// The maps are filled the other way round from their names: _itemByGuid is keyed by name
-		/// and _itemByName by guid. The lookups below match this.
+		/// _itemByName is keyed by name and _itemByGuid by guid.
 		/// </summary>
-		private static readonly Dictionary<string, RawDBItem> _itemByGuid = new Dictionary<string, RawDBItem>();
 		private static readonly Dictionary<string, RawDBItem> _itemByName = new Dictionary<string, RawDBItem>();
+		private static readonly Dictionary<string, RawDBItem> _itemByGuid = new Dictionary<string, RawDBItem>();
 		private static readonly Dictionary<Type, IDBItem[]> _itemsByType = new Dictionary<Type, IDBItem[]>();
 			
 		// Events
@@ -43,8 +42,8 @@ namespace Vellatix {
 			_isInitialized = false;
 			_dbRuntime = null;
 			_items.Clear();
-			_itemByGuid.Clear();
 			_itemByName.Clear();
+			_itemByGuid.Clear();
 			_itemsByType.Clear();
 		}
 		
@@ -90,8 +89,8 @@ namespace Vellatix {
 				foreach (var rawItem in rawItems) {
 					_items.Add(rawItem);
 					// AddOrSet means that with duplicate keys the item loaded last wins.
-					_itemByGuid.AddOrSet(rawItem.name, rawItem);
-					_itemByName.AddOrSet(rawItem.guid, rawItem);
+					_itemByName.AddOrSet(rawItem.name, rawItem);
+					_itemByGuid.AddOrSet(rawItem.guid, rawItem);
 				}
 				// Sorting by name makes GetItems return items in name order.
 				_items.Sort(i => i.name);
@@ -114,14 +113,14 @@ namespace Vellatix {
 		/// <summary>
 		/// Looks the item up by name, through the name-keyed map.
 		/// </summary>
-		public static T		GetItem<T>(string name, bool throwError) where T : class, IDBItem { return (T)GetItemInternal(_itemByGuid, typeof(T), name, throwError); }
+		public static T		GetItem<T>(string name, bool throwError) where T : class, IDBItem { return (T)GetItemInternal(_itemByName, typeof(T), name, throwError); }
 		
 		public static IDBItem GetItemByGuid(string guid) { return GetItemByGuid<IDBItem>(guid); }
 		public static T		GetItemByGuid<T>(string guid) where T : class, IDBItem { return GetItemByGuid<T>(guid, false); }
 		/// <summary>
 		/// Looks the item up by guid, through the guid-keyed map.
 		/// </summary>
-		public static T		GetItemByGuid<T>(string guid, bool throwError) where T : class, IDBItem { return (T)GetItemInternal(_itemByName, typeof(T), guid, throwError); }
+		public static T		GetItemByGuid<T>(string guid, bool throwError) where T : class, IDBItem { return (T)GetItemInternal(_itemByGuid, typeof(T), guid, throwError); }
 
 		public static string GetItemGuid(IDBItem item) {
 			CheckInitialization();
