@@ -65,11 +65,11 @@ namespace Vellatix {
 				return;
 			}
 			Clear();
-			_dbRuntime = loaDBRuntime();	
+			_dbRuntime = LoadDBRuntime();	
 			Initialize();
 		}
 		
-		private static IDBRuntime loaDBRuntime() {
+		private static IDBRuntime LoadDBRuntime() {
 			var loader = DBLoader.DBLoaderRequest(true);
 			loader.Start();
 			var dbLoader = loader.result;
