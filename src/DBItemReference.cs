@@ -11,10 +11,9 @@ namespace Vellatix {
 		private IDBItem _cacheItem;
 
 		public IDBItem CheckCache() {
-			var name = _cacheItem;
 			// The item is resolved again when the cache is empty or when the stored name no longer
 			// matches the item's name.
-			if (_cacheItem.IsNull() || name.name != itemName) {
+			if (_cacheItem.IsNull() || _cacheItem.name != itemName) {
 				ReloadItem();
 			}
 			return _cacheItem;
