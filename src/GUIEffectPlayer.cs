@@ -15,25 +15,25 @@ namespace Vellatix
 		{
 			add
 			{
-				Action action = this._finished;
-				Action action2;
+				Action current = this._finished;
+				Action expected;
 				do
 				{
-					action2 = action;
-					action = Interlocked.CompareExchange<Action>(ref this._finished, (Action)Delegate.Combine(action2, value), action);
+					expected = current;
+					current = Interlocked.CompareExchange<Action>(ref this._finished, (Action)Delegate.Combine(expected, value), current);
 				}
-				while (action != action2);
+				while (current != expected);
 			}
 			remove
 			{
-				Action action = this._finished;
-				Action action2;
+				Action current = this._finished;
+				Action expected;
 				do
 				{
-					action2 = action;
-					action = Interlocked.CompareExchange<Action>(ref this._finished, (Action)Delegate.Remove(action2, value), action);
+					expected = current;
+					current = Interlocked.CompareExchange<Action>(ref this._finished, (Action)Delegate.Remove(expected, value), current);
 				}
-				while (action != action2);
+				while (current != expected);
 			}
 		}
 
@@ -164,13 +164,13 @@ namespace Vellatix
 			{
 				startEffectTime = 1f - startEffectTime;
 			}
-			float effecTime = startEffectTime;
-			while (effecTime < 1f)
+			float effectTime = startEffectTime;
+			while (effectTime < 1f)
 			{
                 float currentTime = GetTimer();
 				float deltaTime = currentTime - startTime;
-				effecTime = Mathf.Clamp01(deltaTime / length + startEffectTime);
-				effect.SetProgress(forward, effecTime);
+				effectTime = Mathf.Clamp01(deltaTime / length + startEffectTime);
+				effect.SetProgress(forward, effectTime);
 				yield return GUIEffectPlayer.SkipFrame(this.updateMode);
 			}
 			// Forces an exact 1 at the end, because clamping is the only other guard against
