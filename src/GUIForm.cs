@@ -113,8 +113,8 @@ namespace Vellatix
                 return true;
             }
 
-            var incorectStatesLog = EnumUtils.GetValues<GUIFormState>().Where(s => correctStates.IsFlag(s)).PrintAll();
-            Debug.LogError($"GUIObject {this.name} has state {this._state}, require {incorectStatesLog}");
+            var correctStatesLog = EnumUtils.GetValues<GUIFormState>().Where(s => correctStates.IsFlag(s)).PrintAll();
+            Debug.LogError($"GUIObject {this.name} has state {this._state}, require {correctStatesLog}");
 
             return false;
         }
