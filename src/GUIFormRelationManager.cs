@@ -60,13 +60,13 @@ namespace Vellatix {
 		}
 
 		void AddForm(IGUIFormInfo item) {
-			var dialog = GUIFormManager.GetLayer(item.layer);
-			dialog.OpenForm(item);
+			var layer = GUIFormManager.GetLayer(item.layer);
+			layer.OpenForm(item);
 		}
 
 		void RemoveForm(IGUIFormInfo item) {
-			var dialog = GUIFormManager.GetLayer(item.layer);
-			dialog.CloseForm(item);
+			var layer = GUIFormManager.GetLayer(item.layer);
+			layer.CloseForm(item);
 		}
 	}
 }
