@@ -16,7 +16,7 @@ namespace Vellatix
         /// <summary>
         /// priceFactor scales the price; with no offer the factor is 1.
         /// </summary>
-        public float discount { get { var s = specialOffer; return s != null ? s.priceFactor : 1.0f; } }
+        public float discount { get { var offer = specialOffer; return offer != null ? offer.priceFactor : 1.0f; } }
 
         public GUISpriteInfo spriteInfo { get { return DBUtils.Load<GUISpriteInfo>(info, "Sprite"); } }
 
