@@ -47,7 +47,7 @@ namespace Vellatix {
 		public DBPrefabAttribute() : this(typeof(GameObject)) { }
 		public DBPrefabAttribute(Type type) : this(type, false) { }
 		public DBPrefabAttribute(bool allowImplementation) : this(typeof(GameObject), allowImplementation) { }
-		public DBPrefabAttribute(Type type, bool allowImplementation) : base("Prefab", type, allowImplementation) { }
+		public DBPrefabAttribute(Type type, bool allowImplementation) : base(DBUtils.PrefabKey, type, allowImplementation) { }
 
 		/// <summary>
 		/// Prefabs are handled as components, even when the declared type is GameObject.

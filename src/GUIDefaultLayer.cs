@@ -174,7 +174,7 @@ namespace Vellatix
 
             if (form == null)
             {
-                var prefabLoadRequest = DBUtils.LoadRequest<GameObject>(info, "Prefab", loadPrefabImmediate);
+                var prefabLoadRequest = DBUtils.LoadRequest<GameObject>(info, DBUtils.PrefabKey, loadPrefabImmediate);
                 prefabLoadRequest.Start();
 
                 while (!prefabLoadRequest.done)
