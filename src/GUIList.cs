@@ -124,9 +124,9 @@ namespace Vellatix
 		/// When canReselect is false, picking the already selected view does nothing; with it true,
 		/// events fire again.
 		/// </summary>
-		private void SetSelectedListItem( GUIListItem lisItem )
+		private void SetSelectedListItem( GUIListItem listItem )
 		{
-			if ( _selectedListItem == lisItem && !canReselect )
+			if ( _selectedListItem == listItem && !canReselect )
 			{
 				this.Log( "Can't reselect " + _selectedItem );
 				return;
@@ -135,15 +135,15 @@ namespace Vellatix
 			var oldSelectedListItem = _selectedListItem;
 			var oldSelectedItem = _selectedItem;
 			
-			_selectedListItem = lisItem;
-			_selectedItem = lisItem == null ? null : lisItem.item;
+			_selectedListItem = listItem;
+			_selectedItem = listItem == null ? null : listItem.item;
 
 			// Both the old and the new view refresh their selection look before any event fires.
 			if ( oldSelectedListItem != null )
 				oldSelectedListItem.UpdateSelection( );
 			
-			if ( lisItem != null )
-				lisItem.UpdateSelection( );
+			if ( listItem != null )
+				listItem.UpdateSelection( );
 			
 			OnSelectItemChanged( );
 			
@@ -253,7 +253,7 @@ namespace Vellatix
 			var oldSelection = selectedListItem;
 			var items = data.list;
 			var newElements = new ElementData[ items.Length ];
-			var newly = new List<ElementData>();
+			var createdElements = new List<ElementData>();
 			
 			for ( int i = 0; i < elements.Count; i++ )
 			{
@@ -277,7 +277,7 @@ namespace Vellatix
 				if ( element == null )
 				{
 					element = CreateElementData( item, i );
-					newly.Add( element );
+					createdElements.Add( element );
 				}
 				
 				RefreshElementData( element, i );
@@ -295,9 +295,9 @@ namespace Vellatix
 				i.Recycle( );
 			_freeListItems.Clear();
 			
-			for ( int i = 0; i < newly.Count; i++ )
+			for ( int i = 0; i < createdElements.Count; i++ )
 			{
-				var element = newly[ i ];
+				var element = createdElements[ i ];
 				if ( element.listItem != null )
 					element.listItem.Show( );
 			}
@@ -394,8 +394,8 @@ namespace Vellatix
 		{
 			foreach ( var source in sourceListItems )
 			{
-				var sType = GUIListModule.GetListItemType( source );
-				if ( itemType.CanConvert( sType ) ) 
+				var sourceType = GUIListModule.GetListItemType( source );
+				if ( itemType.CanConvert( sourceType ) ) 
 					return source;
 			}
 			return null;
@@ -415,12 +415,12 @@ namespace Vellatix
 		{
 			foreach ( var element in elements )
 			{
-				var lElem = element.listItem;
-				if ( lElem.IsAlive( ) )
+				var listItem = element.listItem;
+				if ( listItem.IsAlive( ) )
 				{
-					lElem.Hide( );
-					lElem.ClearItem( );
-					lElem.Recycle( );
+					listItem.Hide( );
+					listItem.ClearItem( );
+					listItem.Recycle( );
 				}
 			}
 		}
