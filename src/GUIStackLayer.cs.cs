@@ -85,9 +85,9 @@ namespace Vellatix
 
         protected override void OnCloseForm(FormData formData)
         {
-            var back = formData.HasOption(StackOption);
+            var stacked = formData.HasOption(StackOption);
 
-            if (back)
+            if (stacked)
             {
                 return;
             }
