@@ -150,14 +150,14 @@ namespace Vellatix
 			}
 			// The cache is built before the delegates, because it decides which delegate type each
 			// accessor gets.
-			var cache = GetOrCreateDelegaetCache<T>(member);
+			var cache = GetOrCreateDelegateCache<T>(member);
 			TryCreateGetter<T>(cache, target, out _getter);
 			TryCreateSetter<T>(cache, target, out _setter);
 			_initialized = true;
 			return true;
 		}
 
-		private static DelegateCache GetOrCreateDelegaetCache<T>(PropertyInfo propertyInfo)
+		private static DelegateCache GetOrCreateDelegateCache<T>(PropertyInfo propertyInfo)
 		{
 			var convertType = typeof(T);
 			// Hash collisions between different property and type pairs would return the wrong
@@ -176,8 +176,8 @@ namespace Vellatix
 				// reflection.
 				if (cache.propertyInfo != null)
 				{
-					InitalizeGetter<T>(cache);
-					InitalizeSetter<T>(cache);
+					InitializeGetter<T>(cache);
+					InitializeSetter<T>(cache);
 				}
 			}
 			return cache;
@@ -197,7 +197,7 @@ namespace Vellatix
 			return null;
 		}
 
-		private static bool InitalizeGetter<T>(DelegateCache cache)
+		private static bool InitializeGetter<T>(DelegateCache cache)
 		{
 			var property = cache.propertyInfo;
 			if (!property.CanRead)
@@ -243,7 +243,7 @@ namespace Vellatix
 			return getter != null;
 		}
 
-		private static bool InitalizeSetter<T>(DelegateCache cache)
+		private static bool InitializeSetter<T>(DelegateCache cache)
 		{
 			var property = cache.propertyInfo;
 			if (!property.CanWrite)
@@ -292,8 +292,7 @@ namespace Vellatix
 		{
 			var sourceType = cache.propertyInfo.PropertyType;
 			var converterType = typeof(PropertyDelegateConverter<>).MakeGenericType(sourceType);
-			var converter = (PropertyDelegateConverter)Activator.CreateInstance(converterType);
-			return converter;
+			return (PropertyDelegateConverter)Activator.CreateInstance(converterType);
 		}
 
 		/// <summary>
