@@ -7,8 +7,8 @@ namespace Vellatix
     {
         public static event Action changed;
 
-        const string EnabledKey = "com.fennerel.sfx_controller_muted";
-        const bool DefailtMuted = false;
+        const string MutedKey = "com.fennerel.sfx_controller_muted";
+        const bool DefaultMuted = false;
 
         /// <summary>
         /// Null until the first read, so PlayerPrefs is read once and then cached for the session.
@@ -19,7 +19,7 @@ namespace Vellatix
             get
             {
                 if (!_muted.HasValue)
-                    _muted = PlayerPrefs.GetInt(EnabledKey, DefailtMuted ? 1 : 0) > 0;
+                    _muted = PlayerPrefs.GetInt(MutedKey, DefaultMuted ? 1 : 0) > 0;
                 return _muted.Value;
             }
             set
@@ -28,7 +28,7 @@ namespace Vellatix
                 if (mute == value)
                     return;
                 _muted = value;
-                PlayerPrefs.SetInt(EnabledKey, _muted.Value ? 1 : 0);
+                PlayerPrefs.SetInt(MutedKey, _muted.Value ? 1 : 0);
                 CommonUtils.SafeInvoke(changed);
             }
         }
