@@ -41,7 +41,7 @@ namespace Vellatix
         }
 
         int _size = 20;
-        Dictionary<AudioClip, float> _info = new Dictionary<AudioClip, float>();
+        Dictionary<AudioClip, float> _lastPlayTimes = new Dictionary<AudioClip, float>();
         Queue<AudioSource> _sources = new Queue<AudioSource>();
 
         bool CanPlay(AudioClip clip)
@@ -51,7 +51,7 @@ namespace Vellatix
             float lastPlay;
             // A clip that played less than MinDelay ago is dropped; after a play at 2.0 s, a
             // repeat at 2.05 s is ignored.
-            if (_info.TryGetValue(clip, out lastPlay) && (lastPlay + MinDelay > Time.time))
+            if (_lastPlayTimes.TryGetValue(clip, out lastPlay) && (lastPlay + MinDelay > Time.time))
                 return false;
             return true;
         }
@@ -60,7 +60,7 @@ namespace Vellatix
         {
             if (Sfx.mute || !CanPlay(clip))
                 return;
-            _info[clip] = Time.time;
+            _lastPlayTimes[clip] = Time.time;
             AudioSource src;
             // Once 20 sources exist, the oldest is reused and whatever it was still playing is cut
             // off.
