@@ -55,9 +55,9 @@ public class ScrollTexture : MonoBehaviour
 			// The change is measured against _prevOffset, which is set only in Start, so the
 			// period counts from the first offset.
 			Vector2 currentOffset = GetComponent<Renderer>().materials[MaterialIndex].GetTextureOffset(shaderTextureProp);
-			Vector2 changedTexture = currentOffset - _prevOffset;
+			Vector2 offsetChange = currentOffset - _prevOffset;
 			if (_useDelay && !_pause &&
-				changedTexture.x >= _uvPeriod.x && changedTexture.y >= _uvPeriod.y)
+				offsetChange.x >= _uvPeriod.x && offsetChange.y >= _uvPeriod.y)
 			{
 				_pause = true;
 				_startTime = Time.time;
