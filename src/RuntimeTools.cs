@@ -25,7 +25,7 @@ namespace Vellatix {
         public int windowId = 501;
         public string header = "Test";
         private readonly Dictionary<RuntimeToolInfo, RuntimeTool> _tools = new Dictionary<RuntimeToolInfo, RuntimeTool>();
-        private Vector2 _slider;
+        private Vector2 _scrollPosition;
         private bool _showTools;
         private bool _showClosed;
         private float _clickLength;
@@ -128,7 +128,7 @@ namespace Vellatix {
         }
 
         private void ShowTools() {
-            _slider = GUILayout.BeginScrollView(_slider, false, false);
+            _scrollPosition = GUILayout.BeginScrollView(_scrollPosition, false, false);
 
             _showClosed = GUILayout.Toggle(_showClosed, "Add more");
 
@@ -201,9 +201,9 @@ namespace Vellatix {
         /// Max with 1 avoids dividing by zero when the screen size is not yet known.
         /// </summary>
         public static Rect ToRelativeRect(Rect rect) {
-            float k = 1f / Math.Max(1, Screen.width);
-            float l = 1f / Mathf.Max(1, Screen.height);
-            return new Rect(rect.x * k, rect.y * l, rect.width * k, rect.height * l);
+            float xScale = 1f / Math.Max(1, Screen.width);
+            float yScale = 1f / Mathf.Max(1, Screen.height);
+            return new Rect(rect.x * xScale, rect.y * yScale, rect.width * xScale, rect.height * yScale);
         }
     }
 }
