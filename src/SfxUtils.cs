@@ -13,8 +13,7 @@ namespace Vellatix
             if (!Sfx.mute && clips.Any())
             {
                 audio.Stop();
-                var clip = clips.RandomItem();
-                audio.clip = clip;
+                audio.clip = clips.RandomItem();
                 audio.Play();
             }
         }

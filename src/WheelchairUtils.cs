@@ -168,8 +168,7 @@ namespace Vellatix {
         #region Load
 
         public static Texture LoadIcon(this DBItem item) {
-            Texture icon = item.Load<Texture>("Icon");
-            return icon;
+            return item.Load<Texture>("Icon");
         }
         #endregion
     }
