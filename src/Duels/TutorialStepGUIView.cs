@@ -35,19 +35,19 @@ namespace Vellatix.Duels
 
 		private void OnEnable()
 		{
-			GUIDefaultLayer.afterShow += GUIPopups_afterShow;
+			GUIDefaultLayer.afterShow += GUIDefaultLayer_afterShow;
 		}
 
 		private void OnDisable()
 		{
-			GUIDefaultLayer.afterShow -= GUIPopups_afterShow;
+			GUIDefaultLayer.afterShow -= GUIDefaultLayer_afterShow;
 		}
 
 		/// <summary>
 		/// Any form shown on the default layer could cover the hint, so it is moved back to the
 		/// top.
 		/// </summary>
-		private void GUIPopups_afterShow( IGUIFormInfo obj )
+		private void GUIDefaultLayer_afterShow( IGUIFormInfo obj )
 		{
 			FixSiblings();
 		}
