@@ -53,7 +53,7 @@ namespace Vellatix.Duels
 		/// <summary>
 		/// For example, 5 owned with 10 needed gives 0.5. A nextLvl of 0 gives infinity or NaN.
 		/// </summary>
-		public float nextLvlProgress { get { return (float)amount / (float)nextLvl; } }
+		public float nextLvlProgress { get { return (float)amount / nextLvl; } }
 
 		protected void SetAction(ProfileAction action)
 		{
