@@ -1,4 +1,4 @@
-// Namespaces that first-commit files name in usings but take nothing from; a using needs its namespace
+// Namespaces that some files name in usings but take nothing from; a using needs its namespace
 // to exist, so each gets one empty type.
 
 namespace Vellatix.DuelsRequestData
