@@ -22,8 +22,8 @@ namespace Vellatix.Duels {
         private System.Collections.IEnumerator C_Enable() {
             while (true) {
                 if (_objectsToEnable.Count > 0) {
-                    GameObject goTBE = _objectsToEnable.Dequeue();
-                    goTBE.SetActive(true);
+                    GameObject objectToEnable = _objectsToEnable.Dequeue();
+                    objectToEnable.SetActive(true);
                 }
 
                 yield return 0;
