@@ -83,7 +83,7 @@ namespace Vellatix.Duels {
 			App.instance.profile.masteries.ForEach(m => _masteries.AddOrSet(m.info, m.points));
 		}
 		
-		private void Profile_OnKeyChanged(string arg1, object arg2) {
+		private void Profile_OnKeyChanged(string key, object value) {
 			
 		}
 
