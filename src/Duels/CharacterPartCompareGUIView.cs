@@ -77,25 +77,25 @@ namespace Vellatix.Duels
 
 		public bool IsBetter(CharacterPart part, ResistanceAffix affix)
 		{
-			var part1 = GetOtherPart(part);
-			if (part1 == null)
+			var otherPart = GetOtherPart(part);
+			if (otherPart == null)
 			{
 				return false;
 			}
 			// An affix is better when the other part lacks it or has a lower value. Equal values
 			// count as not better.
-			var existedAffix = part1.resistances.Where(a => a.info == affix.info).FirstOrDefault();
+			var existedAffix = otherPart.resistances.Where(a => a.info == affix.info).FirstOrDefault();
 			return existedAffix == null || affix.value > existedAffix.value;
 		}
 
 		public bool IsBetter(CharacterPart part, BattleResultModificator modificator)
 		{
-			var part1 = GetOtherPart(part);
-			if (part1 == null)
+			var otherPart = GetOtherPart(part);
+			if (otherPart == null)
 			{
 				return false;
 			}
-			var existedModificator = part1.battleResultModifiers.Where(m => m.info == modificator.info).FirstOrDefault();
+			var existedModificator = otherPart.battleResultModifiers.Where(m => m.info == modificator.info).FirstOrDefault();
 			return existedModificator == null || modificator.value > existedModificator.value;
 		}
 	}
