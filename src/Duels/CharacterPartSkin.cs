@@ -40,10 +40,10 @@ namespace Vellatix.Duels
 					for (int i = 0; i < this._mesh.sharedMaterials.Length; i++)
 					{
 						// When several entries share an index, the first one wins.
-						var material = this._materialsByIndex.Where(m => m.index == i).FirstOrDefault();
-						if (material != null)
+						var materialByIndex = this._materialsByIndex.Where(m => m.index == i).FirstOrDefault();
+						if (materialByIndex != null)
 						{
-							materials.Add(material.material);
+							materials.Add(materialByIndex.material);
 						}
 						else
 						{
@@ -80,10 +80,10 @@ namespace Vellatix.Duels
 				var materials = new List<Material>();
 				for (int i = 0; i < skin.sharedMaterials.Length; i++)
 				{
-					var material = this._materialsByIndex.Where(m => m.index == i).FirstOrDefault();
-					if (material != null)
+					var materialByIndex = this._materialsByIndex.Where(m => m.index == i).FirstOrDefault();
+					if (materialByIndex != null)
 					{
-						materials.Add(material.material);
+						materials.Add(materialByIndex.material);
 					}
 					else
 					{
