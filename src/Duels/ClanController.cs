@@ -45,14 +45,14 @@ namespace Vellatix.Duels
         private void Refresh()
         {
             _isRefreshing = true;
-            App.instance.GetClan(SetRankingGroup);
+            App.instance.GetClan(SetClan);
         }
 
         /// <summary>
         /// Callback for the clan request: it stores the result, records when it arrived and tells
         /// listeners.
         /// </summary>
-        private void SetRankingGroup(Clan clan)
+        private void SetClan(Clan clan)
         {
             _isRefreshing = false;
             _clan = clan;
