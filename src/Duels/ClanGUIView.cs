@@ -72,7 +72,7 @@ namespace Vellatix.Duels
         {
             Realtime.OnMsg -= OnNewRealtimeMessage;
             Realtime.OnOnlineAmountChanged -= OnOnlineChange;
-            Realtime.OnConnectionStateChanged -= OnConnectionStateChange; ;
+            Realtime.OnConnectionStateChanged -= OnConnectionStateChange;
         }
 
         private void OnConnectionStateChange()
@@ -86,7 +86,7 @@ namespace Vellatix.Duels
         /// </summary>
         private void OnOnlineChange(int delta)
         {
-            clan.membersOnline += delta; ;
+            clan.membersOnline += delta;
             OnDataChanged();
         }
 
