@@ -345,7 +345,7 @@ namespace Vellatix
                 }
                 else
                 {
-                    GUIGame.instance.ShowClanSeachScreen(json.GetDecodings<BaseClan>("clans").ToList());
+                    GUIGame.instance.ShowClanSearchScreen(json.GetDecodings<BaseClan>("clans").ToList());
                 }
             });
         }

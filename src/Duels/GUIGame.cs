@@ -326,7 +326,7 @@ namespace Vellatix.Duels
             ShowPopup(_clanInfo, ShowOptions.None, clan);
         }
 
-        public void ShowClanSeachScreen(List<BaseClan> clans)
+        public void ShowClanSearchScreen(List<BaseClan> clans)
         {
             GUIFrames.instance.Show(_clanSearchFrame, ShowOptions.None, clans);
         }

@@ -35,7 +35,7 @@ namespace Vellatix.Duels
 		private static IGUIFormInfo _savedFormInfo;
 		private IGUIFormInfo _selectedMenuForm;
 		private List<MainMenuTab> _menuTabs = new List<MainMenuTab>();
-		private bool _initilized;
+		private bool _initialized;
 
 		public SelectionCollection<IGUIFormInfo> menuForms
 		{
@@ -84,7 +84,7 @@ namespace Vellatix.Duels
 		public bool isInitilized
 		{
 			get {
-				return _initilized;
+				return _initialized;
 			}
 		}
 
@@ -107,10 +107,10 @@ namespace Vellatix.Duels
 
 		protected override void OnShow()
 		{
-			if (!_initilized)
+			if (!_initialized)
 			{
 				RecreateMenu();
-				_initilized = true;
+				_initialized = true;
 			}
 			var defaultFormInfo = _savedFormInfo != null ? _savedFormInfo : defaultMenuForm;
 			// Clearing first makes SelectMenu fire its events even when the restored form equals

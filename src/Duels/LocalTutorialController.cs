@@ -146,14 +146,14 @@ namespace Vellatix.Duels
 
         public LocalFrameTutorial CheckFrameTutorial(GUIFormInfo frame)
         {
-            return CheckFrameTutorialAndCompelted(frame, true);
+            return CheckFrameTutorialAndCompleted(frame, true);
         }
 
         /// <summary>
         /// Finds or lazily creates progress for the frame; returns null when no tutorial is defined
         /// for it, or when checkCompleted is set and it is already complete.
         /// </summary>
-        public LocalFrameTutorial CheckFrameTutorialAndCompelted(GUIFormInfo frame, bool checkCompleted)
+        public LocalFrameTutorial CheckFrameTutorialAndCompleted(GUIFormInfo frame, bool checkCompleted)
         {
             if (frame == null)
                 return null;
@@ -210,7 +210,7 @@ namespace Vellatix.Duels
             GUIFormInfo frame = GetGUIFormByStep(step);
 
             // Completion is not checked, so steps of a finished frame can still be reset.
-            LocalFrameTutorial frameTutorial = CheckFrameTutorialAndCompelted(frame, false);
+            LocalFrameTutorial frameTutorial = CheckFrameTutorialAndCompleted(frame, false);
 
             if (frameTutorial != null)
             {
@@ -245,7 +245,7 @@ namespace Vellatix.Duels
         /// </summary>
         public bool IsStepCompleted(LocalTutorialFrameBaseStepInfo stepInfo)
         {
-            LocalFrameTutorial frameTutorial = CheckFrameTutorialAndCompelted(GetGUIFormByStep(stepInfo), false);
+            LocalFrameTutorial frameTutorial = CheckFrameTutorialAndCompleted(GetGUIFormByStep(stepInfo), false);
 
             return frameTutorial == null ? true : frameTutorial.IsStepCompleted(stepInfo);
         }

@@ -93,11 +93,11 @@ namespace Vellatix.Duels
             else
             {
                 Debug.Log("SIO:Deffered:" + name);
-                _deferredEmmits.Enqueue(new EmitCommand() {name = name, data = data});
+                _deferredEmits.Enqueue(new EmitCommand() {name = name, data = data});
             }
         }
 
-        Queue<EmitCommand> _deferredEmmits = new Queue<EmitCommand>();
+        Queue<EmitCommand> _deferredEmits = new Queue<EmitCommand>();
         SocketIOComponent _sio;
 
         public void Connect()
@@ -159,11 +159,11 @@ namespace Vellatix.Duels
             isOpen = true;
             // Replay goes through Emit, which checks isConnected again; a drop during replay
             // re-queues the rest instead of losing it.
-            if (_deferredEmmits.Count > 0)
+            if (_deferredEmits.Count > 0)
             {
-                for (var count = _deferredEmmits.Count; count != 0; count--)
+                for (var count = _deferredEmits.Count; count != 0; count--)
                 {
-                    Emit(_deferredEmmits.Dequeue());
+                    Emit(_deferredEmits.Dequeue());
                 }
             }
 

@@ -16,7 +16,7 @@ namespace Vellatix.Duels
 		[SerializeField, MessageDelegateSettings] private MessageDelegate[] _battleInitedMessages;
 
 		private bool _battleLoading;
-		private BattleOpponentsPair _opponenetsPair;
+		private BattleOpponentsPair _opponentsPair;
 
 		/// <summary>
 		/// True from the start of battle setup until the controller reports it is initialised.
@@ -37,11 +37,11 @@ namespace Vellatix.Duels
 			{ 
 				// Cached after first read so a rerolled pair assigned to the field replaces the
 				// bound item.
-				if ( _opponenetsPair == null )
+				if ( _opponentsPair == null )
 				{
-					_opponenetsPair = GetItem<BattleOpponentsPair>();
+					_opponentsPair = GetItem<BattleOpponentsPair>();
 				}
-				return _opponenetsPair;
+				return _opponentsPair;
 			}
 		}
 
@@ -168,7 +168,7 @@ namespace Vellatix.Duels
 		protected override void OnShow()
 		{
 			_battleLoading = false;
-			_opponenetsPair = null;
+			_opponentsPair = null;
 			Singleton<Ads>.instance.LoadInterstitial();
             
 			base.OnShow();
@@ -274,14 +274,14 @@ namespace Vellatix.Duels
 						opponenetsPair.rank.group.id,
 						opponenetsPair.rank.id,
 						(RankedBattle rankedBattle) => {
-							_opponenetsPair.battle = rankedBattle;
+							_opponentsPair.battle = rankedBattle;
 							OnDataChanged();
 						});
 				}
 				else
 				{
 					Singleton<App>.instance.StartRandomBattle(true, (LootBattle lootBattle) => {	
-						_opponenetsPair.battle = lootBattle;
+						_opponentsPair.battle = lootBattle;
 						OnDataChanged();
 					});
 				}
@@ -304,7 +304,7 @@ namespace Vellatix.Duels
 					{
 						// Replaces the cached pair directly, so the bound item no longer drives
 						// the screen.
-						_opponenetsPair = BattleOpponentsPair.FromLootOpponent(newOpponent);
+						_opponentsPair = BattleOpponentsPair.FromLootOpponent(newOpponent);
 						OnDataChanged();
 					});
 				}
