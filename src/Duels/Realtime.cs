@@ -192,7 +192,7 @@ namespace Vellatix.Duels
             CommonUtils.SafeInvoke(OnClanMsg, e); 
             // Every chat message type is also raised on OnMsg, so one listener can show all of
             // them in order.
-            CommonUtils.SafeInvoke(OnMsg, e as RealtimeEvent);
+            CommonUtils.SafeInvoke(OnMsg, e);
         }
 
         void OnClanJoinLeaveHandler(SocketIOEvent ev)
@@ -200,7 +200,7 @@ namespace Vellatix.Duels
             var node = MiniJSON.jsonDecode(ev.data.ToString());
             var e = WheelchairUtils.CreateDecoding<ChatJoinLeaveMessage>(node as IDictionary<string, object>);
             CommonUtils.SafeInvoke(OnClanJoinLeave, e);
-            CommonUtils.SafeInvoke(OnMsg, e as RealtimeEvent);
+            CommonUtils.SafeInvoke(OnMsg, e);
         }
 
         void OnClanBragHandler(SocketIOEvent ev)
@@ -208,7 +208,7 @@ namespace Vellatix.Duels
             var node = MiniJSON.jsonDecode(ev.data.ToString());
             var e = WheelchairUtils.CreateDecoding<ChatPartMessage>(node as IDictionary<string, object>);
             CommonUtils.SafeInvoke(OnClanBrag, e);
-            CommonUtils.SafeInvoke(OnMsg, e as RealtimeEvent);
+            CommonUtils.SafeInvoke(OnMsg, e);
         }
 
         /// <summary>
